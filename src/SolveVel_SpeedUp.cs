@@ -1,0 +1,1079 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Reflection;
+
+internal class ProtectionBootstrap
+{
+    static ProtectionBootstrap()
+    {
+        ProtectionRuntime.ExtractNativeLibrary();
+        NativeProtection.LoadNativeLibrary();
+    }
+}
+
+internal class NativeProtection
+{
+    private static bool reservedFlag1;
+    [System.Runtime.InteropServices.DllImport("SolveVel SpeedUp_nat.dll", EntryPoint="a2754c5656d34a2aa658c6b91e5a4545", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
+    internal static extern bool LoadNativeAlternate([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string p0, int p1);
+    [System.Runtime.InteropServices.DllImport("SolveVel SpeedUp_nat.dll", EntryPoint="4ae7b8a640bf42ab9714f3ec5134997f", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
+    internal static extern bool LoadNative([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string p0, int p1);
+    [System.Runtime.InteropServices.DllImport("SolveVel SpeedUp_nat.dll", EntryPoint="fd73e983712d4aad8ae4e72c7925d079", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl)]
+    internal static extern void UnloadNative([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string p0);
+    internal static void SetState(bool value)
+    {
+    }
+    internal static string InvertChars(string text)
+    {
+        string inverted = "";
+        int index = new int();
+        try
+        {
+            for (index = 0; index < text.Length; index++)
+            {
+                inverted = inverted + (char)(255 - (byte)text[index]);
+            }
+
+            string result = inverted;
+            return result;
+        }
+        finally
+        {
+        }
+    }
+
+    internal static string DecodeString(string encoded)
+    {
+        byte[] bytes = Convert.FromBase64String(encoded);
+        string decoded = System.Text.Encoding.Unicode.GetString(bytes, 0, bytes.Length);
+        return decoded;
+    }
+
+    private static bool reservedFlag2 = false;
+    private static bool reservedFlag3 = false;
+    private static bool initialized = false;
+    internal static int GetStatus()
+    {
+        return 0;
+    }
+
+    internal static object GetContext()
+    {
+        return null;
+    }
+
+    internal static void Release()
+    {
+    }
+
+    internal static void LoadNativeLibrary()
+    {
+        if (!initialized)
+        {
+            initialized = true;
+            string location = typeof(NativeProtection).Assembly.Location.ToString();
+            Int32 baseAddress = 0;
+            System.Diagnostics.Process process = System.Diagnostics.Process.GetCurrentProcess();
+            for (int moduleIndex = 0; moduleIndex < process.Modules.Count; moduleIndex++)
+            {
+                try
+                {
+                    if (process.Modules[moduleIndex].FileName.ToString() == location.ToString())
+                    {
+                        baseAddress = process.Modules[moduleIndex].BaseAddress.ToInt32();
+                        try
+                        {
+                            bool loaded = NativeProtection.LoadNative(location, baseAddress);
+                        }
+                        catch (DllNotFoundException)
+                        {
+                            try
+                            {
+                                bool loadedAlternate = NativeProtection.LoadNativeAlternate(location, baseAddress);
+                            }
+                            catch (DllNotFoundException)
+                            {
+                                try
+                                {
+                                    MessageBox.Show("Can't find native library!  Please install the  native library to your local directory or to your system(32) directory.", "'SolveVel SpeedUp_nat.dll' not found!");
+                                    Application.Exit();
+                                    Application.DoEvents();
+                                }
+                                catch
+                                {
+                                }
+                            }
+                        }
+
+                        break;
+                    }
+                }
+                catch (DllNotFoundException)
+                {
+                }
+            }
+        }
+    }
+}
+
+internal class ProtectionRuntime
+{
+    internal static TWindowsVersion DefaultWindowsVersion;
+    internal static Microsoft.Win32.RegistryValueKind DefaultRegistryValueKind;
+    internal static cyveto.DC_Filter DefaultFilter;
+    internal static DialogResult DefaultDialogResult;
+    internal static IntPtr DefaultHandle;
+    internal static System.Diagnostics.ProcessWindowStyle DefaultWindowStyle;
+    internal static Keys DefaultKeys;
+    private static string NativeLibraryName = "SolveVel SpeedUp_nat.dll";
+    private static bool extracted = false;
+    public ProtectionRuntime()
+    {
+    }
+
+    internal static byte[] ReadFileBytes(string path)
+    {
+        byte[] content = new byte[0];
+        if (File.Exists(path))
+        {
+            FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
+            byte[] buffer = new byte[stream.Length];
+            stream.Read(buffer, 0, buffer.Length);
+            stream.Close();
+            content = buffer;
+        }
+
+        byte[] result = content;
+        return result;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    internal static void ExtractNativeLibrary()
+    {
+        if (!extracted)
+        {
+            extracted = true;
+            try
+            {
+                Stream resource = Assembly.GetAssembly(typeof(ProtectionRuntime)).GetManifestResourceStream("NRXTR00003XHF");
+                resource.Position = 0;
+                Byte[] library = new Byte[resource.Length];
+                resource.Read(library, 0, (int)resource.Length);
+                System.Security.Cryptography.HashAlgorithm hasher = new System.Security.Cryptography.MD5CryptoServiceProvider();
+                string libraryHash = Convert.ToBase64String(hasher.ComputeHash(library, 0, library.Length));
+                try
+                {
+                    Byte[] systemCopy = ProtectionRuntime.ReadFileBytes(Environment.GetFolderPath(Environment.SpecialFolder.System) + "\\" + NativeLibraryName);
+                    if (libraryHash != Convert.ToBase64String(hasher.ComputeHash(systemCopy, 0, systemCopy.Length)))
+                    {
+                        FileStream systemStream = new FileStream(Environment.GetFolderPath(Environment.SpecialFolder.System) + "\\" + NativeLibraryName, FileMode.Create, FileAccess.Write);
+                        BinaryWriter systemWriter = new BinaryWriter(systemStream);
+                        systemWriter.Write(library);
+                        systemWriter.Close();
+                    }
+                }
+                catch
+                {
+                }
+
+                try
+                {
+                    Byte[] localCopy = ProtectionRuntime.ReadFileBytes(Path.GetDirectoryName(typeof(ProtectionRuntime).Assembly.Location) + "\\" + NativeLibraryName);
+                    if (libraryHash != Convert.ToBase64String(hasher.ComputeHash(localCopy, 0, localCopy.Length)))
+                    {
+                        FileStream localStream = new FileStream(Path.GetDirectoryName(typeof(ProtectionRuntime).Assembly.Location) + "\\" + NativeLibraryName, FileMode.Create, FileAccess.Write);
+                        BinaryWriter localWriter = new BinaryWriter(localStream);
+                        localWriter.Write(library);
+                        localWriter.Close();
+                    }
+                }
+                catch
+                {
+                }
+            }
+            catch
+            {
+            }
+        }
+    }
+}
+
+namespace cyveto
+{
+    public static class mirabex_DC
+    {
+        public static bool STOP = false;
+        public static int Scanned_Files = 0;
+        public static int Scanned_Folders = 0;
+        public static int Deleted = 0;
+        public static int DeleteErrors = 0;
+        public static string HDDS = "";
+        public static bool b_IgnoreWriteProtected = true;
+        public static bool b_UseRecyleBin = true;
+        public static Label StatusLabel = null;
+        public static List<DCEntry> Entries = new List<DCEntry>();
+        public static List<DC_Filter> Filter = new List<DC_Filter>();
+        public static string FILTERS = "";
+        static mirabex_DC()
+        {
+            ProtectionRuntime.ExtractNativeLibrary();
+            NativeProtection.LoadNativeLibrary();
+            Upped_TEMPVariable = Environment.GetEnvironmentVariable(NativeProtection.DecodeString("VABFAE0AUAA="));
+            System.Text.StringBuilder longPath = new System.Text.StringBuilder(1024);
+            obbeZa.mirabex_ShellStuff.GetLongPathName(Upped_TEMPVariable, longPath, longPath.Capacity);
+            Upped_TEMPVariable = longPath.ToString();
+            HDDS = "";
+            for (int i = 65; i < 91; i++)
+            {
+                char letter = Convert.ToChar(i);
+                DriveInfo info = new DriveInfo(letter.ToString());
+                if (info.DriveType == DriveType.Fixed)
+                {
+                    HDDS += letter.ToString();
+                }
+            }
+
+            HDDS = HDDS.ToUpper();
+        }
+
+        private static string Upped_TmpDirCurrentUser = weltanex.mirabex_apptools.TempDir.ToUpper();
+        private static string Upped_TmpDirAllUsers = weltanex.mirabex_apptools.GlobalTempDir.ToUpper();
+        private static string Upped_WinDir = weltanex.mirabex_apptools.WinDir.ToUpper();
+        private static string Upped_SysDir = weltanex.mirabex_apptools.SysDir.ToUpper();
+        private static string Upped_TEMPVariable;
+        public static void NewSearch()
+        {
+        }
+
+        public static int GetCheckedEntries()
+        {
+            return 0;
+        }
+
+        public static long GetCheckedEntriesBytes()
+        {
+            return 0;
+        }
+
+        public static int CountEntriesOfGroup(int GroupIndex)
+        {
+            int result = 0;
+            return result;
+        }
+
+        public static void Add_OneFile(System.IO.FileInfo file, int group, bool IgnoreAusnahmen)
+        {
+        }
+
+        public static void Add_AllFilesInDir(string Dir, string Filter, int group, bool IgnoreAusnahmen)
+        {
+        }
+
+        public static int Delete_All_EmptySubDirs(string Dir)
+        {
+            return 0;
+        }
+
+        public static void ScanDir(string Dir, bool IgnoreAusnahmen)
+        {
+        }
+
+        public static DC_Filter Add_Filter(string Filter, DC_FilterTyp Typ)
+        {
+            return ProtectionRuntime.DefaultFilter;
+        }
+    }
+
+    public struct DCEntry
+    {
+        public bool Checked;
+        public int index;
+        public string Filename;
+        public string Folder;
+        public int GroupIndex;
+        public long size;
+        static DCEntry()
+        {
+            ProtectionRuntime.ExtractNativeLibrary();
+            NativeProtection.LoadNativeLibrary();
+        }
+    }
+
+    public struct DC_Filter
+    {
+        public int typ;
+        public string Filter;
+        static DC_Filter()
+        {
+            ProtectionRuntime.ExtractNativeLibrary();
+            NativeProtection.LoadNativeLibrary();
+        }
+    }
+}
+
+namespace telmeZo
+{
+    public static class IC
+    {
+        private static string VistaSID = "";
+        public static string str_BackupFile = "";
+        public static bool STOP = false;
+        public static int Deleted = 0;
+        public static int DeleteErrors = 0;
+        public static int IE_RegEntriesFound = 0;
+        public static bool b_UseRecyleBin = true;
+        public static Label StatusLabel = null;
+        public static System.Windows.Forms.ProgressBar theprogressbar = null;
+        public static List<string> Filelist_IE_Cache = new List<string>();
+        public static List<string> Filelist_IE_Cookies = new List<string>();
+        public static List<string> Filelist_IE_History = new List<string>();
+        public static List<string> Filelist_FIREFOX_Cache = new List<string>();
+        public static List<string> Filelist_FIREFOX_Cookies = new List<string>();
+        public static List<string> Filelist_FIREFOX_History = new List<string>();
+        static IC()
+        {
+            ProtectionRuntime.ExtractNativeLibrary();
+            NativeProtection.LoadNativeLibrary();
+            str_BackupFile = weltanex.mirabex_apptools.AppPath + NativeProtection.DecodeString("XABiAGEAYwBrAHUAcAAuAHIAZQBnAA==");
+            string user;
+            string domain = "";
+            if (weltanex.mirabex_apptools.WindowsVersion == TWindowsVersion.WinVista)
+            {
+                VistaSID = weltanex.mirabex_apptools.GetParentSIDString(out user, out domain);
+            }
+        }
+
+        /// <summary>
+        /// Histories of URLS that the user types in his
+        /// browser into the address bar
+        /// </summary>
+        public static int Scan_IE_TypedURLs()
+        {
+            int result = 0;
+            return result;
+        }
+
+        public static int Delete_IE_TypedURLs()
+        {
+            int result = 0;
+            return result;
+        }
+
+        public static int Scan_IE_Cache(out long bytes)
+        {
+            int result = 0;
+            try
+            {
+                bytes = result;
+                return result;
+            }
+            finally
+            {
+            }
+        }
+
+        public static int Scan_IE_Cookies(out long bytes)
+        {
+            int result = 0;
+            try
+            {
+                bytes = result;
+                return result;
+            }
+            finally
+            {
+            }
+        }
+
+        public static int Scan_IE_History(out long bytes)
+        {
+            int result = 0;
+            try
+            {
+                bytes = result;
+                return result;
+            }
+            finally
+            {
+            }
+        }
+
+        public static int Scan_FIREFOX_Cache(out long bytes)
+        {
+            int result = 0;
+            try
+            {
+                bytes = result;
+                return result;
+            }
+            finally
+            {
+            }
+        }
+
+        public static int Scan_FIREFOX_Cookies(out long bytes)
+        {
+            int result = 0;
+            try
+            {
+                bytes = result;
+                return result;
+            }
+            finally
+            {
+            }
+        }
+
+        public static int Scan_FIREFOX_History(out long bytes)
+        {
+            int result = 0;
+            try
+            {
+                bytes = result;
+                return result;
+            }
+            finally
+            {
+            }
+        }
+
+        public static int Delete_Filelist(List<string> Liste)
+        {
+            int result = 0;
+            return result;
+        }
+
+        public static void Add_to_FileList(string str_dir, string str_filter, IList<string> Liste, long bytes_in, out long bytes_out)
+        {
+            bytes_out = bytes_in;
+        }
+    }
+}
+
+namespace obvirex
+{
+    public static class mirabex_rc
+    {
+        public static bool STOP = false;
+        public static int Scanned = 0;
+        public static int Found = 0;
+        public static int Selected = 0;
+        public static int Deleted = 0;
+        public static int DeleteErrors = 0;
+        public static string HDDS = "";
+        public static bool FLAG_CHECK_ONLY_HDDS = true;
+        public static List<RCEntry> Entries = new List<RCEntry>();
+        public static string VistaSID = "";
+        [System.Runtime.InteropServices.DllImport("Shell32.DLL")]
+        private static extern int SHGetSpecialFolderLocation(IntPtr hwndOwner, int nFolder, out IntPtr ppidl);
+        [System.Runtime.InteropServices.DllImport("Shell32.DLL")]
+        public static extern int SHGetPathFromIDList(IntPtr pidl, System.Text.StringBuilder pszPath);
+        [System.Runtime.InteropServices.DllImport("kernel32.dll")]
+        private static extern uint GetLongPathName(String shortname, System.Text.StringBuilder longnamebuff, uint buffersize);
+        [System.Runtime.InteropServices.DllImport("kernel32.dll", CharSet=System.Runtime.InteropServices.CharSet.Auto)]
+        public static extern int GetShortPathName([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPTStr)] string path, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPTStr)] System.Text.StringBuilder shortPath, int shortPathLength);
+        static mirabex_rc()
+        {
+            ProtectionRuntime.ExtractNativeLibrary();
+            NativeProtection.LoadNativeLibrary();
+            HDDS = "";
+            for (int i = 65; i < 91; i++)
+            {
+                char letter = Convert.ToChar(i);
+                DriveInfo info = new DriveInfo(letter.ToString());
+                if (info.DriveType == DriveType.Fixed)
+                {
+                    HDDS += letter.ToString();
+                }
+            }
+
+            HDDS = HDDS.ToUpper();
+            string user;
+            string domain = "";
+            if (weltanex.mirabex_apptools.WindowsVersion == TWindowsVersion.WinVista)
+            {
+                VistaSID = weltanex.mirabex_apptools.GetParentSIDString(out user, out domain);
+            }
+        }
+
+        public static string ToLongPathName(string shortName)
+        {
+            return "";
+        }
+
+        public static string ToShortPathName(string longName)
+        {
+            return "";
+        }
+
+        public static void NewSearch()
+        {
+        }
+
+        public static int GetCheckedEntries()
+        {
+            return 0;
+        }
+
+        public static int CountEntriesOfGroup(int GroupIndex)
+        {
+            int result = 0;
+            return result;
+        }
+
+        private static bool Add_Item(string FullPath, string DisplayName, bool Checked, int GroupIndex, weltanex.RootKeys root, string Key, string Value)
+        {
+            bool result = true;
+            return result;
+        }
+
+        public static string RC_GetRealFilename(string fullpath)
+        {
+            string str = "";
+            return str;
+        }
+
+        public static bool RC_CheckFile(string fullpath)
+        {
+            bool flag = true;
+            return flag;
+        }
+
+        public static int Search_Shared()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_Help()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_Fonts()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_AppPaths()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_Media()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_ActiveX2()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_COMOLE2()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_EmptyHelpDir()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_LostMRU()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_EmptyOpenWith()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        private static string ROT13(string Ding)
+        {
+            return "";
+        }
+
+        public static int Search_UserAssist()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_FileFormat2()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_FileFormat3()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        private static int Search_Icons_Rek(weltanex.RootKeys root, string Key)
+        {
+            int cnt = 0;
+            return cnt;
+        }
+
+        public static int Search_Icons()
+        {
+            int cnt = 0;
+            return cnt;
+        }
+    }
+
+    public struct RCEntry
+    {
+        public bool Checked;
+        public int index;
+
+        /// <summary>
+        /// Bereits bearbeitet (= gelöscht)?
+        /// </summary>
+        public bool Deleted;
+        public string DisplayName;
+        public string FullPath;
+
+        /// <summary>
+        /// Nur Dateiname selbst
+        /// </summary>
+        public string Filename;
+
+        /// <summary>
+        /// Ordner, in dem die Datei liegt (ohne Dateinamen)
+        /// </summary>
+        public string Folder;
+        public weltanex.RootKeys RootKey;
+        public string Key;
+        public string Value;
+        public bool DeleteKey;
+        public bool DeleteValue;
+        public weltanex.RootKeys Delete_Root;
+        public string Delete_Key;
+        public string Delete_Value;
+        public int GroupIndex;
+        static RCEntry()
+        {
+            ProtectionRuntime.ExtractNativeLibrary();
+            NativeProtection.LoadNativeLibrary();
+        }
+    }
+}
+
+namespace obbeZa
+{
+    public static class mirabex_ShellStuff
+    {
+        private const Int32 FO_DELETE = 3;
+        private const Int32 FOF_ALLOWUNDO = 64;
+        private const Int32 FOF_NOCONFIRMATION = 16;
+
+        [System.Runtime.InteropServices.DllImport("Shell32.dll", EntryPoint="ExtractIconExW", CharSet=System.Runtime.InteropServices.CharSet.Unicode, ExactSpelling=true, CallingConvention=System.Runtime.InteropServices.CallingConvention.StdCall)]
+        public static extern int ExtractIconEx(string sFile, int iIndex, out IntPtr piLargeVersion, out IntPtr piSmallVersion, int amountIcons);
+
+        [System.Runtime.InteropServices.DllImport("kernel32.dll", CharSet=System.Runtime.InteropServices.CharSet.Auto)]
+        public static extern int GetLongPathName([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPTStr)] string path, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPTStr)] System.Text.StringBuilder longPath, int longPathLength);
+
+        [System.Runtime.InteropServices.DllImport("shell32.dll", CharSet=System.Runtime.InteropServices.CharSet.Auto)]
+        private static extern int SHFileOperation(ref SHFILEOPSTRUCT FileOp);
+
+        [System.Runtime.InteropServices.DllImport("Shell32.DLL")]
+        public static extern int SHGetSpecialFolderLocation(IntPtr hwndOwner, int nFolder, out IntPtr ppidl);
+
+        [System.Runtime.InteropServices.DllImport("Shell32.DLL")]
+        public static extern int SHGetPathFromIDList(IntPtr pidl, System.Text.StringBuilder pszPath);
+
+        static mirabex_ShellStuff()
+        {
+            ProtectionRuntime.ExtractNativeLibrary();
+            NativeProtection.LoadNativeLibrary();
+        }
+
+        public static bool MoveToRecycleBin(string FullFileName)
+        {
+            return true;
+        }
+
+        public static System.Drawing.Icon GetIcon(string FilePath, bool Small)
+        {
+            return null;
+        }
+
+        public struct SHFILEINFO
+        {
+            public IntPtr hIcon;
+            public IntPtr iIcon;
+            public uint dwAttributes;
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst=260)]
+            public string szDisplayName;
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst=80)]
+            public string szTypeName;
+            static SHFILEINFO()
+            {
+                ProtectionRuntime.ExtractNativeLibrary();
+                NativeProtection.LoadNativeLibrary();
+            }
+        }
+
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack=1, CharSet=System.Runtime.InteropServices.CharSet.Auto)]
+        public struct SHFILEOPSTRUCT
+        {
+            public IntPtr hwnd;
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U4)]
+            public int wFunc;
+            public string pFrom;
+            public string pTo;
+            public short fFlags;
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Bool)]
+            public bool fAnyOperationsAborted;
+            public IntPtr hNameMappings;
+            public string lpszProgressTitle;
+            static SHFILEOPSTRUCT()
+            {
+                ProtectionRuntime.ExtractNativeLibrary();
+                NativeProtection.LoadNativeLibrary();
+            }
+        }
+
+        private class Win32
+        {
+            public const uint SHGFI_ICON = 256;
+            public const uint SHGFI_LARGEICON = 0;
+            public const uint SHGFI_SMALLICON = 1;
+            [System.Runtime.InteropServices.DllImport("shell32.dll")]
+            public static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbSizeFileInfo, uint uFlags);
+            public Win32()
+            {
+            }
+
+            static Win32()
+            {
+                ProtectionRuntime.ExtractNativeLibrary();
+                NativeProtection.LoadNativeLibrary();
+            }
+        }
+    }
+}
+
+namespace weltanex
+{
+    public static class mirabex_apptools
+    {
+        private static string str_AppEXE;
+        private static string str_AppPath;
+        static mirabex_apptools()
+        {
+            ProtectionRuntime.ExtractNativeLibrary();
+            NativeProtection.LoadNativeLibrary();
+            str_ParentSID_SIDString = String.Empty;
+            str_ParentSID_Domain = String.Empty;
+            str_ParentSID_User = String.Empty;
+            str_AppEXE = Application.ExecutablePath;
+            System.IO.FileInfo info = new System.IO.FileInfo(Assembly.GetEntryAssembly().Location);
+            str_AppPath = info.Directory.ToString();
+            winver = GetWindowsMainVersion();
+            str_SysDir = Environment.SystemDirectory;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(261);
+            GetWindowsDirectory(sb, 261);
+            str_WinDir = sb.ToString();
+            str_GlobalTempDir = str_WinDir + NativeProtection.DecodeString("XABUAGUAbQBwAA==");
+            str_TempDir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            if (str_TempDir.Length > 0)
+            {
+                string s = "";
+                int int_pos = str_TempDir.Length - 1;
+                while (s != NativeProtection.DecodeString("XAA="))
+                {
+                    s = str_TempDir.Substring(int_pos, 1);
+                    int_pos--;
+                }
+
+                str_TempDir = str_TempDir.Substring(0, int_pos + 1);
+                if (Environment.OSVersion.Version.Major == 6)
+                {
+                    str_TempDir += NativeProtection.DecodeString("XABMAG8AYwBhAGwAXABUAGUAbQBwAA==");
+                }
+                else
+                {
+                    str_TempDir += NativeProtection.DecodeString("XABUAGUAbQBwAA==");
+                }
+            }
+
+            uint_PID = (uint)System.Diagnostics.Process.GetCurrentProcess().Id;
+            str_CurrentSID = String.Empty;
+            System.Security.Principal.SecurityIdentifier sidss = System.Security.Principal.WindowsIdentity.GetCurrent().User;
+            str_CurrentSID = sidss.ToString();
+        }
+
+        private static TWindowsVersion winver;
+        private static string str_SysDir;
+        private static string str_WinDir;
+        private static string str_TempDir;
+        private static string str_GlobalTempDir;
+        private static uint uint_PID;
+        private static string str_CurrentSID;
+        private static string str_ParentSID_Domain;
+        private static string str_ParentSID_User;
+        private static string str_ParentSID_SIDString;
+        private static TWindowsVersion GetWindowsMainVersion()
+        {
+            return ProtectionRuntime.DefaultWindowsVersion;
+        }
+
+        [System.Runtime.InteropServices.DllImport("kernel32.dll", SetLastError=true)]
+        private static extern uint GetWindowsDirectory(System.Text.StringBuilder lpBuffer, uint uSize);
+        public static string AppEXE
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+        public static string AppPath
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+        public static TWindowsVersion WindowsVersion
+        {
+            get
+            {
+                return ProtectionRuntime.DefaultWindowsVersion;
+            }
+        }
+
+        public static string SysDir
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+        public static string WinDir
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+        public static string TempDir
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+        public static string GlobalTempDir
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+        public static uint PID
+        {
+            get
+            {
+                return 0;
+            }
+        }
+
+        public static uint ParentPID
+        {
+            get
+            {
+                uint result = 0;
+                return result;
+            }
+        }
+
+        public static uint ParentPID_fromPID(int PID)
+        {
+            uint result = 0;
+            return result;
+        }
+
+        public static string CurrentUserSIDString
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+        public static bool IsAdministrator
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public static bool IsPowerUser
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public static string GetParentSIDString(out string User, out string Domain)
+        {
+            User = "";
+            Domain = "";
+            string result = "";
+            return result;
+        }
+
+        private static string GetProcessInfoByPID(uint PID, out string User, out string Domain)
+        {
+            Domain = "";
+            User = "";
+            string result = "";
+            return result;
+        }
+
+        [System.Runtime.InteropServices.DllImport("shell32.dll", SetLastError=true)]
+        private static extern bool ShellExecuteEx(ref TShellExecuteInfo lpExecInfo);
+
+        public static bool RunEXE(string str_ExeFileName, string str_arguments, TVisibility int_visibility)
+        {
+            return true;
+        }
+
+        public static bool RunEXE_andWait(string str_ExeFileName, string str_arguments, TVisibility int_visibility)
+        {
+            return true;
+        }
+
+        public static bool VistaRunAsAdmin(string str_ExeFileName, string str_arguments, TVisibility uint_visibility)
+        {
+            return true;
+        }
+
+        public static int KillProcess(string str_ProcessName, int int_TimeOut)
+        {
+            return 0;
+        }
+
+        public static string ServiceGetDisplayName(string str_ServiceName)
+        {
+            return "";
+        }
+
+        public static bool ServiceStart(string str_ServiceName, int int_WaitTime)
+        {
+            return true;
+        }
+
+        public static bool ServiceStop(string str_ServiceName, int int_WaitTime)
+        {
+            return true;
+        }
+
+        public static bool ServiceIsRunning(string str_ServiceName)
+        {
+            return true;
+        }
+
+        [System.Runtime.InteropServices.DllImport("shell32.dll")]
+        private static extern void SHChangeNotify(HChangeNotifyEventID wEventId, HChangeNotifyFlags uFlags, IntPtr dwItem1, IntPtr dwItem2);
+
+        public static void RefreshDesktop()
+        {
+        }
+    }
+
+    public static class mirabex_nlang2
+    {
+        public static string str_TranslationFolder = String.Empty;
+        public static string str_Version = String.Empty;
+        private static string str_nlang = String.Empty;
+        private static string str_index = String.Empty;
+        private static string str_TranslationIndexFile = String.Empty;
+        public static string str_OSLanguage = String.Empty;
+        public static string str_CurrentTranslation = String.Empty;
+        public static string str_CurrentDisplayName = String.Empty;
+        public static int int_IndexCount = 0;
+        public static int int_nlangCount = 0;
+        public static int int_ControlsDone = 0;
+        public static int int_ItemsMissing = 0;
+        public static TextBox DebugTextBox = null;
+        public static string[] str_Translation_FileNames;
+        public static string[] str_Translation_DisplayNames;
+        static mirabex_nlang2()
+        {
+            ProtectionRuntime.ExtractNativeLibrary();
+            NativeProtection.LoadNativeLibrary();
+        }
+
+        private static void SaveControl(Control obj, string str_FormName)
+        {
+        }
+
+        public static void SaveControls(Control obj, string str_FormName)
+        {
+        }
+
+        private static void LoadControl(Control obj, string str_FormName)
+        {
+        }
+
+        public static void LoadControls(Control obj, string str_FormName)
+        {
+        }
+
+        public static void Init(string TranslationFolder, string Version)
+        {
+        }
+
+        public static bool LoadTranslation(string TranslationName)
+        {
+            return true;
+        }
+
+        public static void SaveToTranslationFile()
+        {
+        }
+
+        public static int SaveHardcoded(System.Type Class)
+        {
+            int result = 0;
+            return result;
+        }
+
+        public static int LoadHardcoded(System.Type Class)
+        {
+            int result = 0;
+            return result;
+        }
+
+        public static string GetHardcoded(System.Type Class, string Search)
+        {
+            return "";
+        }
+    }
+}
