@@ -3,6 +3,8 @@ using System.IO;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Reflection;
+using Microsoft.Win32;
+using weltanex;
 
 internal class ProtectionBootstrap
 {
@@ -228,10 +230,16 @@ namespace cyveto
             for (int i = 65; i < 91; i++)
             {
                 char letter = Convert.ToChar(i);
-                DriveInfo info = new DriveInfo(letter.ToString());
-                if (info.DriveType == DriveType.Fixed)
+                try
                 {
-                    HDDS += letter.ToString();
+                    DriveInfo info = new DriveInfo(letter.ToString());
+                    if (info.DriveType == DriveType.Fixed)
+                    {
+                        HDDS += letter.ToString();
+                    }
+                }
+                catch (ArgumentException)
+                {
                 }
             }
 
@@ -466,6 +474,7 @@ namespace obvirex
         public static bool FLAG_CHECK_ONLY_HDDS = true;
         public static List<RCEntry> Entries = new List<RCEntry>();
         public static string VistaSID = "";
+        public static RegistryKey[] RegistryRoots = { Registry.ClassesRoot, Registry.CurrentConfig, Registry.CurrentUser, null, Registry.LocalMachine, Registry.PerformanceData, Registry.Users };
         [System.Runtime.InteropServices.DllImport("Shell32.DLL")]
         private static extern int SHGetSpecialFolderLocation(IntPtr hwndOwner, int nFolder, out IntPtr ppidl);
         [System.Runtime.InteropServices.DllImport("Shell32.DLL")]
@@ -482,10 +491,16 @@ namespace obvirex
             for (int i = 65; i < 91; i++)
             {
                 char letter = Convert.ToChar(i);
-                DriveInfo info = new DriveInfo(letter.ToString());
-                if (info.DriveType == DriveType.Fixed)
+                try
                 {
-                    HDDS += letter.ToString();
+                    DriveInfo info = new DriveInfo(letter.ToString());
+                    if (info.DriveType == DriveType.Fixed)
+                    {
+                        HDDS += letter.ToString();
+                    }
+                }
+                catch (ArgumentException)
+                {
                 }
             }
 
@@ -797,7 +812,7 @@ namespace weltanex
             {
                 string s = "";
                 int int_pos = str_TempDir.Length - 1;
-                while (s != NativeProtection.DecodeString("XAA="))
+                while (s != NativeProtection.DecodeString("XAA=") && int_pos >= 0)
                 {
                     s = str_TempDir.Substring(int_pos, 1);
                     int_pos--;
@@ -816,8 +831,14 @@ namespace weltanex
 
             uint_PID = (uint)System.Diagnostics.Process.GetCurrentProcess().Id;
             str_CurrentSID = String.Empty;
-            System.Security.Principal.SecurityIdentifier sidss = System.Security.Principal.WindowsIdentity.GetCurrent().User;
-            str_CurrentSID = sidss.ToString();
+            try
+            {
+                System.Security.Principal.SecurityIdentifier sidss = System.Security.Principal.WindowsIdentity.GetCurrent().User;
+                str_CurrentSID = sidss.ToString();
+            }
+            catch (NotImplementedException)
+            {
+            }
         }
 
         private static TWindowsVersion winver;
@@ -832,7 +853,29 @@ namespace weltanex
         private static string str_ParentSID_SIDString;
         private static TWindowsVersion GetWindowsMainVersion()
         {
-            return ProtectionRuntime.DefaultWindowsVersion;
+            TWindowsVersion result = TWindowsVersion.NoWindows;
+            Version version = Environment.OSVersion.Version;
+            if (Environment.OSVersion.Platform == PlatformID.Win32Windows)
+            {
+                result = version.Minor == 0 ? TWindowsVersion.Win95 : (version.Minor == 10 ? TWindowsVersion.Win98 : TWindowsVersion.WinME);
+            }
+            else if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                if (version.Major < 5)
+                {
+                    result = TWindowsVersion.WinNT4;
+                }
+                else if (version.Major == 5)
+                {
+                    result = version.Minor == 0 ? TWindowsVersion.Win2000 : (version.Minor == 1 ? TWindowsVersion.WinXP : TWindowsVersion.Win2003);
+                }
+                else
+                {
+                    result = TWindowsVersion.WinVista;
+                }
+            }
+
+            return result;
         }
 
         [System.Runtime.InteropServices.DllImport("kernel32.dll", SetLastError=true)]
@@ -841,7 +884,7 @@ namespace weltanex
         {
             get
             {
-                return "";
+                return str_AppEXE;
             }
         }
 
@@ -849,7 +892,7 @@ namespace weltanex
         {
             get
             {
-                return "";
+                return str_AppPath;
             }
         }
 
@@ -857,7 +900,7 @@ namespace weltanex
         {
             get
             {
-                return ProtectionRuntime.DefaultWindowsVersion;
+                return winver;
             }
         }
 
@@ -865,7 +908,7 @@ namespace weltanex
         {
             get
             {
-                return "";
+                return str_SysDir;
             }
         }
 
@@ -873,7 +916,7 @@ namespace weltanex
         {
             get
             {
-                return "";
+                return str_WinDir;
             }
         }
 
@@ -881,7 +924,7 @@ namespace weltanex
         {
             get
             {
-                return "";
+                return str_TempDir;
             }
         }
 
@@ -889,7 +932,7 @@ namespace weltanex
         {
             get
             {
-                return "";
+                return str_GlobalTempDir;
             }
         }
 
@@ -897,7 +940,7 @@ namespace weltanex
         {
             get
             {
-                return 0;
+                return uint_PID;
             }
         }
 
@@ -920,7 +963,7 @@ namespace weltanex
         {
             get
             {
-                return "";
+                return str_CurrentSID;
             }
         }
 

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using SE_Tools;
 using weltanex;
 
 namespace cyveto

@@ -1,10 +1,7 @@
 using System.Windows.Forms;
 using System.Management;
 using Microsoft.Win32;
-using SE_Tools;
 using weltanex;
-
-using SERegSys;
 
 
 namespace obvirex

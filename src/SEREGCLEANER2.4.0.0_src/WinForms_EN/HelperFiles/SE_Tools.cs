@@ -1,6 +1,6 @@
+using System;
 using System.Management;
 using System.Windows.Forms;
-using SE_Log;
 
 namespace weltanex
 {
@@ -16,5 +16,70 @@ namespace weltanex
         HKEY_LOCAL_MACHINE = 4,
         HKEY_PERFORMANCE_DATA = 5,
         HKEY_USERS = 6
+    }
+
+    /// <summary>
+    /// The Windows versions that GetWindowsMainVersion tells apart
+    /// </summary>
+    public enum TWindowsVersion
+    {
+        NoWindows = 0,
+        Win95 = 1,
+        Win98 = 2,
+        WinME = 3,
+        WinNT4 = 4,
+        Win2000 = 5,
+        WinXP = 6,
+        Win2003 = 7,
+        WinVista = 8
+    }
+
+    /// <summary>
+    /// The window state a program is started in (SW_...)
+    /// </summary>
+    public enum TVisibility
+    {
+        Hidden = 0,
+        Normal = 1,
+        Minimized = 2,
+        Maximized = 3
+    }
+
+    /// <summary>
+    /// SHELLEXECUTEINFO for ShellExecuteEx
+    /// </summary>
+    public struct TShellExecuteInfo
+    {
+        public int cbSize;
+        public uint fMask;
+        public IntPtr hwnd;
+        public string lpVerb;
+        public string lpFile;
+        public string lpParameters;
+        public string lpDirectory;
+        public int nShow;
+        public IntPtr hInstApp;
+        public IntPtr lpIDList;
+        public string lpClass;
+        public IntPtr hkeyClass;
+        public uint dwHotKey;
+        public IntPtr hIcon;
+        public IntPtr hProcess;
+    }
+
+    /// <summary>
+    /// The events of SHChangeNotify
+    /// </summary>
+    public enum HChangeNotifyEventID
+    {
+        SHCNE_ASSOCCHANGED = 0x08000000
+    }
+
+    /// <summary>
+    /// The flags of SHChangeNotify
+    /// </summary>
+    public enum HChangeNotifyFlags
+    {
+        SHCNF_IDLIST = 0
     }
 }
