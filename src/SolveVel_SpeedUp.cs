@@ -948,7 +948,7 @@ namespace weltanex
         {
             get
             {
-                uint result = 0;
+                uint result = ParentPID_fromPID((int)uint_PID);
                 return result;
             }
         }
@@ -956,6 +956,20 @@ namespace weltanex
         public static uint ParentPID_fromPID(int PID)
         {
             uint result = 0;
+            try
+            {
+                using (System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("SELECT ParentProcessId FROM Win32_Process WHERE ProcessId = " + PID))
+                {
+                    foreach (System.Management.ManagementObject process in searcher.Get())
+                    {
+                        result = (uint)process["ParentProcessId"];
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
             return result;
         }
 
@@ -971,7 +985,7 @@ namespace weltanex
         {
             get
             {
-                return true;
+                return new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
             }
         }
 
@@ -979,15 +993,20 @@ namespace weltanex
         {
             get
             {
-                return true;
+                return new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.PowerUser);
             }
         }
 
         public static string GetParentSIDString(out string User, out string Domain)
         {
-            User = "";
-            Domain = "";
-            string result = "";
+            if (str_ParentSID_SIDString.Length == 0)
+            {
+                str_ParentSID_SIDString = GetProcessInfoByPID(ParentPID, out str_ParentSID_User, out str_ParentSID_Domain);
+            }
+
+            User = str_ParentSID_User;
+            Domain = str_ParentSID_Domain;
+            string result = str_ParentSID_SIDString;
             return result;
         }
 
@@ -996,6 +1015,31 @@ namespace weltanex
             Domain = "";
             User = "";
             string result = "";
+            try
+            {
+                using (System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("SELECT * FROM Win32_Process WHERE ProcessId = " + PID))
+                {
+                    foreach (System.Management.ManagementObject process in searcher.Get())
+                    {
+                        object[] owner = new object[2];
+                        object[] sid = new object[1];
+                        if (Convert.ToInt32(process.InvokeMethod("GetOwner", owner)) == 0)
+                        {
+                            User = (string)owner[0];
+                            Domain = (string)owner[1];
+                        }
+
+                        if (Convert.ToInt32(process.InvokeMethod("GetOwnerSid", sid)) == 0)
+                        {
+                            result = (string)sid[0];
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
             return result;
         }
 
@@ -1004,42 +1048,145 @@ namespace weltanex
 
         public static bool RunEXE(string str_ExeFileName, string str_arguments, TVisibility int_visibility)
         {
-            return true;
+            bool result = false;
+            try
+            {
+                System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(str_ExeFileName, str_arguments);
+                info.WindowStyle = WindowStyles[(int)int_visibility];
+                result = System.Diagnostics.Process.Start(info) != null;
+            }
+            catch (Exception)
+            {
+            }
+
+            return result;
         }
 
         public static bool RunEXE_andWait(string str_ExeFileName, string str_arguments, TVisibility int_visibility)
         {
-            return true;
+            bool result = false;
+            try
+            {
+                System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(str_ExeFileName, str_arguments);
+                info.WindowStyle = WindowStyles[(int)int_visibility];
+                System.Diagnostics.Process.Start(info).WaitForExit();
+                result = true;
+            }
+            catch (Exception)
+            {
+            }
+
+            return result;
         }
+
+        /// <summary>
+        /// The ProcessWindowStyle of each TVisibility
+        /// </summary>
+        private static System.Diagnostics.ProcessWindowStyle[] WindowStyles = { System.Diagnostics.ProcessWindowStyle.Hidden, System.Diagnostics.ProcessWindowStyle.Normal, System.Diagnostics.ProcessWindowStyle.Minimized, System.Diagnostics.ProcessWindowStyle.Maximized };
 
         public static bool VistaRunAsAdmin(string str_ExeFileName, string str_arguments, TVisibility uint_visibility)
         {
-            return true;
+            TShellExecuteInfo info = new TShellExecuteInfo();
+            info.cbSize = System.Runtime.InteropServices.Marshal.SizeOf(info);
+            info.lpVerb = "runas";
+            info.lpFile = str_ExeFileName;
+            info.lpParameters = str_arguments;
+            info.nShow = (int)uint_visibility;
+            bool result = ShellExecuteEx(ref info);
+            return result;
         }
 
         public static int KillProcess(string str_ProcessName, int int_TimeOut)
         {
-            return 0;
+            int result = 0;
+            foreach (System.Diagnostics.Process process in System.Diagnostics.Process.GetProcessesByName(str_ProcessName))
+            {
+                try
+                {
+                    process.Kill();
+                    if (process.WaitForExit(int_TimeOut))
+                    {
+                        result++;
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            return result;
         }
 
         public static string ServiceGetDisplayName(string str_ServiceName)
         {
-            return "";
+            string result = "";
+            try
+            {
+                using (System.ServiceProcess.ServiceController service = new System.ServiceProcess.ServiceController(str_ServiceName))
+                {
+                    result = service.DisplayName;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return result;
         }
 
         public static bool ServiceStart(string str_ServiceName, int int_WaitTime)
         {
-            return true;
+            bool result = false;
+            try
+            {
+                using (System.ServiceProcess.ServiceController service = new System.ServiceProcess.ServiceController(str_ServiceName))
+                {
+                    service.Start();
+                    service.WaitForStatus(System.ServiceProcess.ServiceControllerStatus.Running, TimeSpan.FromMilliseconds(int_WaitTime));
+                    result = true;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return result;
         }
 
         public static bool ServiceStop(string str_ServiceName, int int_WaitTime)
         {
-            return true;
+            bool result = false;
+            try
+            {
+                using (System.ServiceProcess.ServiceController service = new System.ServiceProcess.ServiceController(str_ServiceName))
+                {
+                    service.Stop();
+                    service.WaitForStatus(System.ServiceProcess.ServiceControllerStatus.Stopped, TimeSpan.FromMilliseconds(int_WaitTime));
+                    result = true;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return result;
         }
 
         public static bool ServiceIsRunning(string str_ServiceName)
         {
-            return true;
+            bool result = false;
+            try
+            {
+                using (System.ServiceProcess.ServiceController service = new System.ServiceProcess.ServiceController(str_ServiceName))
+                {
+                    result = service.Status == System.ServiceProcess.ServiceControllerStatus.Running;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return result;
         }
 
         [System.Runtime.InteropServices.DllImport("shell32.dll")]
@@ -1047,6 +1194,7 @@ namespace weltanex
 
         public static void RefreshDesktop()
         {
+            SHChangeNotify(HChangeNotifyEventID.SHCNE_ASSOCCHANGED, HChangeNotifyFlags.SHCNF_IDLIST, IntPtr.Zero, IntPtr.Zero);
         }
     }
 
