@@ -515,139 +515,377 @@ namespace obvirex
 
         public static string ToLongPathName(string shortName)
         {
-            return "";
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(1024);
+            return GetLongPathName(shortName, sb, (uint)sb.Capacity) > 0 ? sb.ToString() : "";
         }
 
         public static string ToShortPathName(string longName)
         {
-            return "";
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(1024);
+            return GetShortPathName(longName, sb, sb.Capacity) > 0 ? sb.ToString() : "";
         }
 
         public static void NewSearch()
         {
+            Entries.Clear();
+            Scanned = Found = Selected = Deleted = DeleteErrors = 0;
+            STOP = false;
         }
 
         public static int GetCheckedEntries()
         {
-            return 0;
+            Selected = Entries.FindAll(entry => entry.Checked).Count;
+            return Selected;
         }
 
         public static int CountEntriesOfGroup(int GroupIndex)
         {
             int result = 0;
+            result = Entries.FindAll(entry => GroupIndex == (int)RC_Groups.GROUP_ALL || entry.GroupIndex == GroupIndex).Count;
             return result;
         }
 
         private static bool Add_Item(string FullPath, string DisplayName, bool Checked, int GroupIndex, weltanex.RootKeys root, string Key, string Value)
         {
             bool result = true;
+            result = !Entries.Exists(entry => entry.RootKey == root && entry.Key == Key && entry.Value == Value);
+            if (result)
+            {
+                RCEntry entry = new RCEntry();
+                entry.index = Entries.Count;
+                entry.DisplayName = DisplayName;
+                entry.FullPath = FullPath;
+                entry.Filename = Path.GetFileName(FullPath);
+                entry.Folder = Path.GetDirectoryName(FullPath);
+                entry.RootKey = entry.Delete_Root = root;
+                entry.Key = entry.Delete_Key = Key;
+                entry.Value = entry.Delete_Value = Value;
+                entry.DeleteKey = Value == null;
+                entry.DeleteValue = Value != null;
+                entry.GroupIndex = GroupIndex;
+                entry.Checked = Checked;
+                Entries.Add(entry);
+                Found++;
+            }
+
             return result;
         }
 
         public static string RC_GetRealFilename(string fullpath)
         {
             string str = "";
+            str = Environment.ExpandEnvironmentVariables(fullpath).Trim();
+            str = System.Text.RegularExpressions.Regex.Match(str, "^\"(?<f>[^\"]*)\"|^(?<f>.*?\\.\\w+)(?=[\\s,]|$)|^(?<f>[^,]*)").Groups["f"].Value;
             return str;
         }
 
         public static bool RC_CheckFile(string fullpath)
         {
             bool flag = true;
+            string str = RC_GetRealFilename(fullpath);
+            flag = str.Length == 0 || File.Exists(str) || Directory.Exists(str);
+            if (!flag && str.IndexOfAny(new char[] { '\\', '/' }) < 0)
+            {
+                flag = File.Exists(Path.Combine(weltanex.mirabex_apptools.SysDir, str)) || File.Exists(Path.Combine(weltanex.mirabex_apptools.WinDir, str));
+            }
+            else if (!flag && FLAG_CHECK_ONLY_HDDS && str.Length > 1 && str[1] == ':')
+            {
+                flag = HDDS.IndexOf(char.ToUpper(str[0])) < 0;
+            }
+
             return flag;
+        }
+
+        /// <summary>
+        /// The names of the subkeys of Key, none when it can't be opened
+        /// </summary>
+        private static string[] SubKeyNames(weltanex.RootKeys root, string Key)
+        {
+            try
+            {
+                using (RegistryKey key = RegistryRoots[(int)root].OpenSubKey(Key))
+                {
+                    return key.GetSubKeyNames();
+                }
+            }
+            catch (Exception)
+            {
+                return new string[0];
+            }
+        }
+
+        /// <summary>
+        /// Adds each value of Key for which Missing(name, data) gives the missing file
+        /// </summary>
+        private static int Search_Values(weltanex.RootKeys root, string Key, RC_Groups group, Func<string, string, string> Missing)
+        {
+            int cnt = 0;
+            try
+            {
+                using (RegistryKey key = RegistryRoots[(int)root].OpenSubKey(Key))
+                {
+                    foreach (string name in key.GetValueNames())
+                    {
+                        Scanned++;
+                        string str_File = Missing(name, Convert.ToString(key.GetValue(name)));
+                        if (!STOP && str_File != null && Add_Item(str_File, str_File, true, (int)group, root, Key, name))
+                        {
+                            cnt++;
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return cnt;
+        }
+
+        /// <summary>
+        /// Adds each subkey of Key where a default value of one of its SubPaths names a missing file
+        /// </summary>
+        private static int Search_SubKeys(weltanex.RootKeys root, string Key, RC_Groups group, Func<RegistryKey, string[]> SubPaths)
+        {
+            int cnt = 0;
+            foreach (string name in SubKeyNames(root, Key))
+            {
+                Scanned++;
+                try
+                {
+                    using (RegistryKey sub = RegistryRoots[(int)root].OpenSubKey(Key + "\\" + name))
+                    {
+                        foreach (string str_Path in SubPaths(sub))
+                        {
+                            using (RegistryKey key = sub.OpenSubKey(str_Path))
+                            {
+                                string str_File = key == null ? "" : Convert.ToString(key.GetValue(""));
+                                if (!STOP && !RC_CheckFile(str_File) && Add_Item(RC_GetRealFilename(str_File), Key + "\\" + name, true, (int)group, root, Key + "\\" + name, null))
+                                {
+                                    cnt++;
+                                }
+                            }
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            return cnt;
         }
 
         public static int Search_Shared()
         {
             int cnt = 0;
+            cnt = Search_Values(weltanex.RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\SharedDLLs", RC_Groups.GROUP_SHARED, (name, data) => RC_CheckFile(name) ? null : name);
             return cnt;
         }
 
         public static int Search_Help()
         {
             int cnt = 0;
+            foreach (string str_Key in new string[] { "SOFTWARE\\Microsoft\\Windows\\Help", "SOFTWARE\\Microsoft\\Windows\\HTML Help" })
+            {
+                cnt += Search_Values(weltanex.RootKeys.HKEY_LOCAL_MACHINE, str_Key, RC_Groups.GROUP_HELP, (name, data) => RC_CheckFile(Path.Combine(data, name)) ? null : Path.Combine(data, name));
+            }
+
             return cnt;
         }
 
         public static int Search_Fonts()
         {
             int cnt = 0;
+            IntPtr pidl;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(260);
+            SHGetSpecialFolderLocation(IntPtr.Zero, 0x14, out pidl);
+            SHGetPathFromIDList(pidl, sb);
+            System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pidl);
+            cnt = Search_Values(weltanex.RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Fonts", RC_Groups.GROUP_FONTS, (name, data) => RC_CheckFile(Path.Combine(sb.ToString(), data)) ? null : data);
             return cnt;
         }
 
         public static int Search_AppPaths()
         {
             int cnt = 0;
+            cnt = Search_SubKeys(weltanex.RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths", RC_Groups.GROUP_APPPATH, sub => new string[] { "" });
             return cnt;
         }
 
         public static int Search_Media()
         {
             int cnt = 0;
+            weltanex.RootKeys root = VistaSID.Length > 0 ? weltanex.RootKeys.HKEY_USERS : weltanex.RootKeys.HKEY_CURRENT_USER;
+            string str_Key = (VistaSID.Length > 0 ? VistaSID + "\\" : "") + "AppEvents\\Schemes\\Apps";
+            foreach (string str_App in SubKeyNames(root, str_Key))
+            {
+                foreach (string str_Event in SubKeyNames(root, str_Key + "\\" + str_App))
+                {
+                    cnt += Search_Values(root, str_Key + "\\" + str_App + "\\" + str_Event + "\\.Current", RC_Groups.GROUP_MEDIA, (name, data) => name.Length > 0 || data.Length == 0 || RC_CheckFile(Path.Combine(weltanex.mirabex_apptools.WinDir, "Media", RC_GetRealFilename(data))) ? null : data);
+                }
+            }
+
             return cnt;
         }
 
         public static int Search_ActiveX2()
         {
             int cnt = 0;
+            foreach (string str_ID in SubKeyNames(weltanex.RootKeys.HKEY_CLASSES_ROOT, "TypeLib"))
+            {
+                cnt += Search_SubKeys(weltanex.RootKeys.HKEY_CLASSES_ROOT, "TypeLib\\" + str_ID, RC_Groups.GROUP_ACTIVEX2, sub => Array.ConvertAll(sub.GetSubKeyNames(), lcid => lcid + "\\win32"));
+            }
+
             return cnt;
         }
 
         public static int Search_COMOLE2()
         {
             int cnt = 0;
+            cnt = Search_SubKeys(weltanex.RootKeys.HKEY_CLASSES_ROOT, "CLSID", RC_Groups.GROUP_COMOLE2, sub => new string[] { "InprocServer32", "LocalServer32" });
             return cnt;
         }
 
         public static int Search_EmptyHelpDir()
         {
             int cnt = 0;
+            foreach (string str_Key in new string[] { "SOFTWARE\\Microsoft\\Windows\\Help", "SOFTWARE\\Microsoft\\Windows\\HTML Help" })
+            {
+                cnt += Search_Values(weltanex.RootKeys.HKEY_LOCAL_MACHINE, str_Key, RC_Groups.GROUP_EMPTYHELPDIR, (name, data) => Directory.Exists(data) && Directory.GetFileSystemEntries(data).Length == 0 ? data : null);
+            }
+
             return cnt;
         }
 
         public static int Search_LostMRU()
         {
             int cnt = 0;
+            weltanex.RootKeys root = VistaSID.Length > 0 ? weltanex.RootKeys.HKEY_USERS : weltanex.RootKeys.HKEY_CURRENT_USER;
+            string str_Key = (VistaSID.Length > 0 ? VistaSID + "\\" : "") + "Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\ComDlg32\\OpenSaveMRU";
+            foreach (string str_Ext in SubKeyNames(root, str_Key))
+            {
+                cnt += Search_Values(root, str_Key + "\\" + str_Ext, RC_Groups.GROUP_LOSTMRU, (name, data) => name == "MRUList" || RC_CheckFile(data) ? null : data);
+            }
+
             return cnt;
         }
 
         public static int Search_EmptyOpenWith()
         {
             int cnt = 0;
+            foreach (string name in SubKeyNames(weltanex.RootKeys.HKEY_CLASSES_ROOT, ""))
+            {
+                Scanned++;
+                using (RegistryKey key = name.StartsWith(".") && !STOP ? Registry.ClassesRoot.OpenSubKey(name + "\\OpenWithList") : null)
+                {
+                    if (key != null && key.ValueCount == 0 && key.SubKeyCount == 0 && Add_Item(name, name, true, (int)RC_Groups.GROUP_EMPTYOPENWITH, weltanex.RootKeys.HKEY_CLASSES_ROOT, name + "\\OpenWithList", null))
+                    {
+                        cnt++;
+                    }
+                }
+            }
+
             return cnt;
         }
 
         private static string ROT13(string Ding)
         {
-            return "";
+            char[] chars = Ding.ToCharArray();
+            for (int i = 0; i < chars.Length; i++)
+            {
+                char first = char.IsUpper(chars[i]) ? 'A' : 'a';
+                if (chars[i] < 128 && char.IsLetter(chars[i]))
+                {
+                    chars[i] = (char)(first + (chars[i] - first + 13) % 26);
+                }
+            }
+
+            return new string(chars);
         }
 
         public static int Search_UserAssist()
         {
             int cnt = 0;
+            weltanex.RootKeys root = VistaSID.Length > 0 ? weltanex.RootKeys.HKEY_USERS : weltanex.RootKeys.HKEY_CURRENT_USER;
+            string str_Key = (VistaSID.Length > 0 ? VistaSID + "\\" : "") + "Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\UserAssist";
+            foreach (string str_ID in SubKeyNames(root, str_Key))
+            {
+                cnt += Search_Values(root, str_Key + "\\" + str_ID + "\\Count", RC_Groups.GROUP_USERASSIST, (name, data) =>
+                {
+                    string str = ROT13(name);
+                    int int_pos = str.IndexOf(':');
+                    return int_pos < 0 || RC_CheckFile(str.Substring(int_pos + 1)) ? null : str.Substring(int_pos + 1);
+                });
+            }
+
             return cnt;
         }
 
         public static int Search_FileFormat2()
         {
             int cnt = 0;
+            foreach (string name in SubKeyNames(weltanex.RootKeys.HKEY_CLASSES_ROOT, ""))
+            {
+                Scanned++;
+                using (RegistryKey key = name.StartsWith(".") && !STOP ? Registry.ClassesRoot.OpenSubKey(name) : null)
+                {
+                    string str_Type = key == null ? "" : Convert.ToString(key.GetValue(""));
+                    if (str_Type.Length > 0 && Registry.ClassesRoot.OpenSubKey(str_Type) == null && Add_Item(str_Type, name, true, (int)RC_Groups.GROUP_FILEFORMAT2, weltanex.RootKeys.HKEY_CLASSES_ROOT, name, null))
+                    {
+                        cnt++;
+                    }
+                }
+            }
+
             return cnt;
         }
 
         public static int Search_FileFormat3()
         {
             int cnt = 0;
+            foreach (string name in SubKeyNames(weltanex.RootKeys.HKEY_CLASSES_ROOT, ""))
+            {
+                cnt += Search_SubKeys(weltanex.RootKeys.HKEY_CLASSES_ROOT, name + "\\shell", RC_Groups.GROUP_FILEFORMAT3, sub => new string[] { "command" });
+            }
+
             return cnt;
         }
 
         private static int Search_Icons_Rek(weltanex.RootKeys root, string Key)
         {
             int cnt = 0;
+            foreach (string name in SubKeyNames(root, Key))
+            {
+                string str_Key = Key.Length > 0 ? Key + "\\" + name : name;
+                Scanned++;
+                if (STOP)
+                {
+                    break;
+                }
+                else if (name.ToLower() != "defaulticon")
+                {
+                    cnt += Search_Icons_Rek(root, str_Key);
+                    continue;
+                }
+
+                using (RegistryKey key = RegistryRoots[(int)root].OpenSubKey(str_Key))
+                {
+                    string str_File = Convert.ToString(key.GetValue(""));
+                    if (!str_File.Contains("%1") && !RC_CheckFile(str_File) && Add_Item(RC_GetRealFilename(str_File), str_Key, true, (int)RC_Groups.GROUP_ICONS, root, str_Key, null))
+                    {
+                        cnt++;
+                    }
+                }
+            }
+
             return cnt;
         }
 
         public static int Search_Icons()
         {
             int cnt = 0;
+            cnt = Search_Icons_Rek(weltanex.RootKeys.HKEY_CLASSES_ROOT, "");
             return cnt;
         }
     }

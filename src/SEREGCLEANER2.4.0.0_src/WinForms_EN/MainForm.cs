@@ -119,7 +119,7 @@ namespace SolveVel_SpeedUp
             int_Mode = 0;
             lvResults.Items.Clear();
             mirabex_rc.NewSearch();
-            Func<int>[] searches = { mirabex_rc.Search_Shared, mirabex_rc.Search_Help, mirabex_rc.Search_EmptyHelpDir, mirabex_rc.Search_Fonts, mirabex_rc.Search_AppPaths, mirabex_rc.Search_Media, mirabex_rc.Search_ActiveX2, mirabex_rc.Search_COMOLE2, mirabex_rc.Search_LostMRU, mirabex_rc.Search_EmptyOpenWith, mirabex_rc.Search_UserAssist, mirabex_rc.Search_FileFormat2, mirabex_rc.Search_FileFormat3, mirabex_rc.Search_Icons };
+            Func<int>[] searches = { mirabex_rc.Search_Shared, mirabex_rc.Search_EmptyHelpDir, mirabex_rc.Search_Help, mirabex_rc.Search_Fonts, mirabex_rc.Search_AppPaths, mirabex_rc.Search_Media, mirabex_rc.Search_ActiveX2, mirabex_rc.Search_COMOLE2, mirabex_rc.Search_LostMRU, mirabex_rc.Search_EmptyOpenWith, mirabex_rc.Search_UserAssist, mirabex_rc.Search_FileFormat2, mirabex_rc.Search_FileFormat3, mirabex_rc.Search_Icons };
             foreach (Func<int> search in searches)
             {
                 Application.DoEvents();
