@@ -3,6 +3,13 @@ using System.IO;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Reflection;
+using System.Diagnostics;
+using System.Management;
+using System.Runtime.InteropServices;
+using System.Security.Principal;
+using System.ServiceProcess;
+using System.Text;
+using System.Text.RegularExpressions;
 using Microsoft.Win32;
 using weltanex;
 
@@ -253,44 +260,133 @@ namespace cyveto
         private static string Upped_TEMPVariable;
         public static void NewSearch()
         {
+            Entries.Clear();
+            Scanned_Files = Scanned_Folders = Deleted = DeleteErrors = 0;
+            STOP = false;
         }
 
         public static int GetCheckedEntries()
         {
-            return 0;
+            return Entries.FindAll(entry => entry.Checked).Count;
         }
 
         public static long GetCheckedEntriesBytes()
         {
-            return 0;
+            long result = 0;
+            Entries.FindAll(entry => entry.Checked).ForEach(entry => result += entry.size);
+            return result;
         }
 
         public static int CountEntriesOfGroup(int GroupIndex)
         {
             int result = 0;
+            result = Entries.FindAll(entry => GroupIndex == (int)DC_Groups.GROUP_ALL || entry.GroupIndex == GroupIndex).Count;
             return result;
         }
 
         public static void Add_OneFile(System.IO.FileInfo file, int group, bool IgnoreAusnahmen)
         {
+            string str_Folder = file.DirectoryName.ToUpper();
+            Predicate<string> within = upped => upped.Length > 0 && str_Folder.StartsWith(upped);
+            bool b_Ausnahme = !IgnoreAusnahmen && (within(Upped_WinDir) || within(Upped_SysDir)) && !within(Upped_TmpDirCurrentUser) && !within(Upped_TmpDirAllUsers) && !within(Upped_TEMPVariable);
+            if (b_Ausnahme || (file.IsReadOnly && b_IgnoreWriteProtected) || Entries.Exists(entry => entry.Folder == file.DirectoryName && entry.Filename == file.Name))
+            {
+                return;
+            }
+
+            DCEntry item = new DCEntry();
+            item.Checked = true;
+            item.index = Entries.Count;
+            item.Filename = file.Name;
+            item.Folder = file.DirectoryName;
+            item.GroupIndex = group;
+            item.size = file.Length;
+            Entries.Add(item);
         }
 
         public static void Add_AllFilesInDir(string Dir, string Filter, int group, bool IgnoreAusnahmen)
         {
+            try
+            {
+                foreach (FileInfo file in new DirectoryInfo(Dir).GetFiles(Filter))
+                {
+                    Add_OneFile(file, group, IgnoreAusnahmen);
+                }
+
+                foreach (string str_Dir in Directory.GetDirectories(Dir))
+                {
+                    Add_AllFilesInDir(str_Dir, Filter, group, IgnoreAusnahmen);
+                }
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public static int Delete_All_EmptySubDirs(string Dir)
         {
-            return 0;
+            int result = 0;
+            try
+            {
+                foreach (string str_Dir in Directory.GetDirectories(Dir))
+                {
+                    result += Delete_All_EmptySubDirs(str_Dir);
+                    if (Directory.GetFileSystemEntries(str_Dir).Length == 0)
+                    {
+                        Directory.Delete(str_Dir);
+                        result++;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return result;
         }
 
         public static void ScanDir(string Dir, bool IgnoreAusnahmen)
         {
+            if (STOP)
+            {
+                return;
+            }
+
+            Scanned_Folders++;
+            if (StatusLabel != null)
+            {
+                StatusLabel.Text = Dir + " (" + Scanned_Folders + " / " + Scanned_Files + ")";
+                Application.DoEvents();
+            }
+
+            try
+            {
+                foreach (FileInfo file in new DirectoryInfo(Dir).GetFiles())
+                {
+                    Scanned_Files++;
+                    if (Filter.Exists(filter => filter.typ == (int)DC_FilterTyp.FILTER_EXTENSION ? String.Equals(file.Extension.TrimStart('.'), filter.Filter, StringComparison.OrdinalIgnoreCase) : (filter.typ == (int)DC_FilterTyp.FILTER_MASK ? Regex.IsMatch(file.Name, "^" + Regex.Escape(filter.Filter).Replace("\\*", ".*").Replace("\\?", ".") + "$", RegexOptions.IgnoreCase) : String.Equals(file.Name, filter.Filter, StringComparison.OrdinalIgnoreCase))))
+                    {
+                        Add_OneFile(file, (int)DC_Groups.GROUP_OTHER, IgnoreAusnahmen);
+                    }
+                }
+
+                foreach (string str_Dir in Directory.GetDirectories(Dir))
+                {
+                    ScanDir(str_Dir, IgnoreAusnahmen);
+                }
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public static DC_Filter Add_Filter(string Filter, DC_FilterTyp Typ)
         {
-            return ProtectionRuntime.DefaultFilter;
+            DC_Filter result = new DC_Filter();
+            result.typ = (int)Typ;
+            result.Filter = Filter;
+            mirabex_DC.Filter.Add(result);
+            return result;
         }
     }
 
@@ -360,13 +456,77 @@ namespace telmeZo
         public static int Scan_IE_TypedURLs()
         {
             int result = 0;
+            try
+            {
+                using (RegistryKey key = (VistaSID.Length > 0 ? Registry.Users : Registry.CurrentUser).OpenSubKey((VistaSID.Length > 0 ? VistaSID + "\\" : "") + "Software\\Microsoft\\Internet Explorer\\TypedURLs"))
+                {
+                    result = key.ValueCount;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            IE_RegEntriesFound = result;
             return result;
         }
 
         public static int Delete_IE_TypedURLs()
         {
             int result = 0;
+            try
+            {
+                using (RegistryKey key = (VistaSID.Length > 0 ? Registry.Users : Registry.CurrentUser).OpenSubKey((VistaSID.Length > 0 ? VistaSID + "\\" : "") + "Software\\Microsoft\\Internet Explorer\\TypedURLs", true))
+                {
+                    StringBuilder backup = new StringBuilder("REGEDIT4\r\n\r\n[" + key.Name + "]\r\n");
+                    foreach (string name in key.GetValueNames())
+                    {
+                        backup.Append("\"" + name + "\"=\"" + Convert.ToString(key.GetValue(name)).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"\r\n");
+                    }
+
+                    File.WriteAllText(str_BackupFile, backup.ToString());
+                    foreach (string name in key.GetValueNames())
+                    {
+                        try
+                        {
+                            key.DeleteValue(name);
+                            result++;
+                        }
+                        catch (Exception)
+                        {
+                            DeleteErrors++;
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            Deleted += result;
             return result;
+        }
+
+        /// <summary>
+        /// The folder of a CSIDL_ shell folder
+        /// </summary>
+        private static string ShellFolder(int CSIDL)
+        {
+            IntPtr pidl;
+            StringBuilder sb = new StringBuilder(260);
+            obbeZa.mirabex_ShellStuff.SHGetSpecialFolderLocation(IntPtr.Zero, CSIDL, out pidl);
+            obbeZa.mirabex_ShellStuff.SHGetPathFromIDList(pidl, sb);
+            Marshal.FreeCoTaskMem(pidl);
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// The Firefox profiles in the user's application data
+        /// </summary>
+        private static string[] FirefoxProfiles()
+        {
+            string str_Dir = Path.Combine(ShellFolder(0x1a), "Mozilla", "Firefox", "Profiles");
+            return Directory.Exists(str_Dir) ? Directory.GetDirectories(str_Dir) : new string[0];
         }
 
         public static int Scan_IE_Cache(out long bytes)
@@ -374,7 +534,9 @@ namespace telmeZo
             int result = 0;
             try
             {
-                bytes = result;
+                Filelist_IE_Cache.Clear();
+                Add_to_FileList(ShellFolder(0x20), "*", Filelist_IE_Cache, 0, out bytes);
+                result = Filelist_IE_Cache.Count;
                 return result;
             }
             finally
@@ -387,7 +549,9 @@ namespace telmeZo
             int result = 0;
             try
             {
-                bytes = result;
+                Filelist_IE_Cookies.Clear();
+                Add_to_FileList(ShellFolder(0x21), "*", Filelist_IE_Cookies, 0, out bytes);
+                result = Filelist_IE_Cookies.Count;
                 return result;
             }
             finally
@@ -400,7 +564,9 @@ namespace telmeZo
             int result = 0;
             try
             {
-                bytes = result;
+                Filelist_IE_History.Clear();
+                Add_to_FileList(ShellFolder(0x22), "*", Filelist_IE_History, 0, out bytes);
+                result = Filelist_IE_History.Count;
                 return result;
             }
             finally
@@ -413,7 +579,15 @@ namespace telmeZo
             int result = 0;
             try
             {
-                bytes = result;
+                bytes = 0;
+                Filelist_FIREFOX_Cache.Clear();
+                foreach (string str_Profile in FirefoxProfiles())
+                {
+                    string str_Local = Path.Combine(ShellFolder(0x1c), "Mozilla", "Firefox", "Profiles", Path.GetFileName(str_Profile));
+                    Add_to_FileList(Path.Combine(Directory.Exists(str_Local) ? str_Local : str_Profile, "Cache"), "*", Filelist_FIREFOX_Cache, bytes, out bytes);
+                }
+
+                result = Filelist_FIREFOX_Cache.Count;
                 return result;
             }
             finally
@@ -426,7 +600,15 @@ namespace telmeZo
             int result = 0;
             try
             {
-                bytes = result;
+                bytes = 0;
+                Filelist_FIREFOX_Cookies.Clear();
+                foreach (string str_Profile in FirefoxProfiles())
+                {
+                    Add_to_FileList(str_Profile, "cookies.txt", Filelist_FIREFOX_Cookies, bytes, out bytes);
+                    Add_to_FileList(str_Profile, "cookies.sqlite", Filelist_FIREFOX_Cookies, bytes, out bytes);
+                }
+
+                result = Filelist_FIREFOX_Cookies.Count;
                 return result;
             }
             finally
@@ -439,7 +621,14 @@ namespace telmeZo
             int result = 0;
             try
             {
-                bytes = result;
+                bytes = 0;
+                Filelist_FIREFOX_History.Clear();
+                foreach (string str_Profile in FirefoxProfiles())
+                {
+                    Add_to_FileList(str_Profile, "history.dat", Filelist_FIREFOX_History, bytes, out bytes);
+                }
+
+                result = Filelist_FIREFOX_History.Count;
                 return result;
             }
             finally
@@ -450,12 +639,73 @@ namespace telmeZo
         public static int Delete_Filelist(List<string> Liste)
         {
             int result = 0;
+            if (theprogressbar != null)
+            {
+                theprogressbar.Maximum = Liste.Count;
+                theprogressbar.Value = 0;
+            }
+
+            foreach (string str_File in Liste.ToArray())
+            {
+                if (STOP)
+                {
+                    break;
+                }
+
+                if (theprogressbar != null)
+                {
+                    theprogressbar.Value++;
+                }
+
+                if (StatusLabel != null)
+                {
+                    StatusLabel.Text = str_File;
+                }
+
+                Application.DoEvents();
+                bool b_Done = false;
+                try
+                {
+                    if (b_UseRecyleBin)
+                    {
+                        b_Done = obbeZa.mirabex_ShellStuff.MoveToRecycleBin(str_File);
+                    }
+                    else
+                    {
+                        File.Delete(str_File);
+                        b_Done = true;
+                    }
+                }
+                catch (Exception)
+                {
+                }
+
+                if (b_Done)
+                {
+                    Liste.Remove(str_File);
+                    result++;
+                }
+                else
+                {
+                    DeleteErrors++;
+                }
+            }
+
+            Deleted += result;
             return result;
         }
 
         public static void Add_to_FileList(string str_dir, string str_filter, IList<string> Liste, long bytes_in, out long bytes_out)
         {
             bytes_out = bytes_in;
+            if (Directory.Exists(str_dir))
+            {
+                foreach (string str_File in Directory.GetFiles(str_dir, str_filter, SearchOption.AllDirectories))
+                {
+                    Liste.Add(str_File);
+                    bytes_out += new FileInfo(str_File).Length;
+                }
+            }
         }
     }
 }
@@ -515,13 +765,13 @@ namespace obvirex
 
         public static string ToLongPathName(string shortName)
         {
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(1024);
+            StringBuilder sb = new StringBuilder(1024);
             return GetLongPathName(shortName, sb, (uint)sb.Capacity) > 0 ? sb.ToString() : "";
         }
 
         public static string ToShortPathName(string longName)
         {
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(1024);
+            StringBuilder sb = new StringBuilder(1024);
             return GetShortPathName(longName, sb, sb.Capacity) > 0 ? sb.ToString() : "";
         }
 
@@ -575,7 +825,7 @@ namespace obvirex
         {
             string str = "";
             str = Environment.ExpandEnvironmentVariables(fullpath).Trim();
-            str = System.Text.RegularExpressions.Regex.Match(str, "^\"(?<f>[^\"]*)\"|^(?<f>.*?\\.\\w+)(?=[\\s,]|$)|^(?<f>[^,]*)").Groups["f"].Value;
+            str = Regex.Match(str, "^\"(?<f>[^\"]*)\"|^(?<f>.*?\\.\\w+)(?=[\\s,]|$)|^(?<f>[^,]*)").Groups["f"].Value;
             return str;
         }
 
@@ -586,7 +836,7 @@ namespace obvirex
             flag = str.Length == 0 || File.Exists(str) || Directory.Exists(str);
             if (!flag && str.IndexOfAny(new char[] { '\\', '/' }) < 0)
             {
-                flag = File.Exists(Path.Combine(weltanex.mirabex_apptools.SysDir, str)) || File.Exists(Path.Combine(weltanex.mirabex_apptools.WinDir, str));
+                flag = File.Exists(Path.Combine(mirabex_apptools.SysDir, str)) || File.Exists(Path.Combine(mirabex_apptools.WinDir, str));
             }
             else if (!flag && FLAG_CHECK_ONLY_HDDS && str.Length > 1 && str[1] == ':')
             {
@@ -599,7 +849,7 @@ namespace obvirex
         /// <summary>
         /// The names of the subkeys of Key, none when it can't be opened
         /// </summary>
-        private static string[] SubKeyNames(weltanex.RootKeys root, string Key)
+        private static string[] SubKeyNames(RootKeys root, string Key)
         {
             try
             {
@@ -617,7 +867,7 @@ namespace obvirex
         /// <summary>
         /// Adds each value of Key for which Missing(name, data) gives the missing file
         /// </summary>
-        private static int Search_Values(weltanex.RootKeys root, string Key, RC_Groups group, Func<string, string, string> Missing)
+        private static int Search_Values(RootKeys root, string Key, RC_Groups group, Func<string, string, string> Missing)
         {
             int cnt = 0;
             try
@@ -645,7 +895,7 @@ namespace obvirex
         /// <summary>
         /// Adds each subkey of Key where a default value of one of its SubPaths names a missing file
         /// </summary>
-        private static int Search_SubKeys(weltanex.RootKeys root, string Key, RC_Groups group, Func<RegistryKey, string[]> SubPaths)
+        private static int Search_SubKeys(RootKeys root, string Key, RC_Groups group, Func<RegistryKey, string[]> SubPaths)
         {
             int cnt = 0;
             foreach (string name in SubKeyNames(root, Key))
@@ -679,7 +929,7 @@ namespace obvirex
         public static int Search_Shared()
         {
             int cnt = 0;
-            cnt = Search_Values(weltanex.RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\SharedDLLs", RC_Groups.GROUP_SHARED, (name, data) => RC_CheckFile(name) ? null : name);
+            cnt = Search_Values(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\SharedDLLs", RC_Groups.GROUP_SHARED, (name, data) => RC_CheckFile(name) ? null : name);
             return cnt;
         }
 
@@ -688,7 +938,7 @@ namespace obvirex
             int cnt = 0;
             foreach (string str_Key in new string[] { "SOFTWARE\\Microsoft\\Windows\\Help", "SOFTWARE\\Microsoft\\Windows\\HTML Help" })
             {
-                cnt += Search_Values(weltanex.RootKeys.HKEY_LOCAL_MACHINE, str_Key, RC_Groups.GROUP_HELP, (name, data) => RC_CheckFile(Path.Combine(data, name)) ? null : Path.Combine(data, name));
+                cnt += Search_Values(RootKeys.HKEY_LOCAL_MACHINE, str_Key, RC_Groups.GROUP_HELP, (name, data) => RC_CheckFile(Path.Combine(data, name)) ? null : Path.Combine(data, name));
             }
 
             return cnt;
@@ -698,31 +948,31 @@ namespace obvirex
         {
             int cnt = 0;
             IntPtr pidl;
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(260);
+            StringBuilder sb = new StringBuilder(260);
             SHGetSpecialFolderLocation(IntPtr.Zero, 0x14, out pidl);
             SHGetPathFromIDList(pidl, sb);
-            System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pidl);
-            cnt = Search_Values(weltanex.RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Fonts", RC_Groups.GROUP_FONTS, (name, data) => RC_CheckFile(Path.Combine(sb.ToString(), data)) ? null : data);
+            Marshal.FreeCoTaskMem(pidl);
+            cnt = Search_Values(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Fonts", RC_Groups.GROUP_FONTS, (name, data) => RC_CheckFile(Path.Combine(sb.ToString(), data)) ? null : data);
             return cnt;
         }
 
         public static int Search_AppPaths()
         {
             int cnt = 0;
-            cnt = Search_SubKeys(weltanex.RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths", RC_Groups.GROUP_APPPATH, sub => new string[] { "" });
+            cnt = Search_SubKeys(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths", RC_Groups.GROUP_APPPATH, sub => new string[] { "" });
             return cnt;
         }
 
         public static int Search_Media()
         {
             int cnt = 0;
-            weltanex.RootKeys root = VistaSID.Length > 0 ? weltanex.RootKeys.HKEY_USERS : weltanex.RootKeys.HKEY_CURRENT_USER;
+            RootKeys root = VistaSID.Length > 0 ? RootKeys.HKEY_USERS : RootKeys.HKEY_CURRENT_USER;
             string str_Key = (VistaSID.Length > 0 ? VistaSID + "\\" : "") + "AppEvents\\Schemes\\Apps";
             foreach (string str_App in SubKeyNames(root, str_Key))
             {
                 foreach (string str_Event in SubKeyNames(root, str_Key + "\\" + str_App))
                 {
-                    cnt += Search_Values(root, str_Key + "\\" + str_App + "\\" + str_Event + "\\.Current", RC_Groups.GROUP_MEDIA, (name, data) => name.Length > 0 || data.Length == 0 || RC_CheckFile(Path.Combine(weltanex.mirabex_apptools.WinDir, "Media", RC_GetRealFilename(data))) ? null : data);
+                    cnt += Search_Values(root, str_Key + "\\" + str_App + "\\" + str_Event + "\\.Current", RC_Groups.GROUP_MEDIA, (name, data) => name.Length > 0 || data.Length == 0 || RC_CheckFile(Path.Combine(mirabex_apptools.WinDir, "Media", RC_GetRealFilename(data))) ? null : data);
                 }
             }
 
@@ -732,9 +982,9 @@ namespace obvirex
         public static int Search_ActiveX2()
         {
             int cnt = 0;
-            foreach (string str_ID in SubKeyNames(weltanex.RootKeys.HKEY_CLASSES_ROOT, "TypeLib"))
+            foreach (string str_ID in SubKeyNames(RootKeys.HKEY_CLASSES_ROOT, "TypeLib"))
             {
-                cnt += Search_SubKeys(weltanex.RootKeys.HKEY_CLASSES_ROOT, "TypeLib\\" + str_ID, RC_Groups.GROUP_ACTIVEX2, sub => Array.ConvertAll(sub.GetSubKeyNames(), lcid => lcid + "\\win32"));
+                cnt += Search_SubKeys(RootKeys.HKEY_CLASSES_ROOT, "TypeLib\\" + str_ID, RC_Groups.GROUP_ACTIVEX2, sub => Array.ConvertAll(sub.GetSubKeyNames(), lcid => lcid + "\\win32"));
             }
 
             return cnt;
@@ -743,7 +993,7 @@ namespace obvirex
         public static int Search_COMOLE2()
         {
             int cnt = 0;
-            cnt = Search_SubKeys(weltanex.RootKeys.HKEY_CLASSES_ROOT, "CLSID", RC_Groups.GROUP_COMOLE2, sub => new string[] { "InprocServer32", "LocalServer32" });
+            cnt = Search_SubKeys(RootKeys.HKEY_CLASSES_ROOT, "CLSID", RC_Groups.GROUP_COMOLE2, sub => new string[] { "InprocServer32", "LocalServer32" });
             return cnt;
         }
 
@@ -752,7 +1002,7 @@ namespace obvirex
             int cnt = 0;
             foreach (string str_Key in new string[] { "SOFTWARE\\Microsoft\\Windows\\Help", "SOFTWARE\\Microsoft\\Windows\\HTML Help" })
             {
-                cnt += Search_Values(weltanex.RootKeys.HKEY_LOCAL_MACHINE, str_Key, RC_Groups.GROUP_EMPTYHELPDIR, (name, data) => Directory.Exists(data) && Directory.GetFileSystemEntries(data).Length == 0 ? data : null);
+                cnt += Search_Values(RootKeys.HKEY_LOCAL_MACHINE, str_Key, RC_Groups.GROUP_EMPTYHELPDIR, (name, data) => Directory.Exists(data) && Directory.GetFileSystemEntries(data).Length == 0 ? data : null);
             }
 
             return cnt;
@@ -761,7 +1011,7 @@ namespace obvirex
         public static int Search_LostMRU()
         {
             int cnt = 0;
-            weltanex.RootKeys root = VistaSID.Length > 0 ? weltanex.RootKeys.HKEY_USERS : weltanex.RootKeys.HKEY_CURRENT_USER;
+            RootKeys root = VistaSID.Length > 0 ? RootKeys.HKEY_USERS : RootKeys.HKEY_CURRENT_USER;
             string str_Key = (VistaSID.Length > 0 ? VistaSID + "\\" : "") + "Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\ComDlg32\\OpenSaveMRU";
             foreach (string str_Ext in SubKeyNames(root, str_Key))
             {
@@ -774,12 +1024,12 @@ namespace obvirex
         public static int Search_EmptyOpenWith()
         {
             int cnt = 0;
-            foreach (string name in SubKeyNames(weltanex.RootKeys.HKEY_CLASSES_ROOT, ""))
+            foreach (string name in SubKeyNames(RootKeys.HKEY_CLASSES_ROOT, ""))
             {
                 Scanned++;
                 using (RegistryKey key = name.StartsWith(".") && !STOP ? Registry.ClassesRoot.OpenSubKey(name + "\\OpenWithList") : null)
                 {
-                    if (key != null && key.ValueCount == 0 && key.SubKeyCount == 0 && Add_Item(name, name, true, (int)RC_Groups.GROUP_EMPTYOPENWITH, weltanex.RootKeys.HKEY_CLASSES_ROOT, name + "\\OpenWithList", null))
+                    if (key != null && key.ValueCount == 0 && key.SubKeyCount == 0 && Add_Item(name, name, true, (int)RC_Groups.GROUP_EMPTYOPENWITH, RootKeys.HKEY_CLASSES_ROOT, name + "\\OpenWithList", null))
                     {
                         cnt++;
                     }
@@ -807,7 +1057,7 @@ namespace obvirex
         public static int Search_UserAssist()
         {
             int cnt = 0;
-            weltanex.RootKeys root = VistaSID.Length > 0 ? weltanex.RootKeys.HKEY_USERS : weltanex.RootKeys.HKEY_CURRENT_USER;
+            RootKeys root = VistaSID.Length > 0 ? RootKeys.HKEY_USERS : RootKeys.HKEY_CURRENT_USER;
             string str_Key = (VistaSID.Length > 0 ? VistaSID + "\\" : "") + "Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\UserAssist";
             foreach (string str_ID in SubKeyNames(root, str_Key))
             {
@@ -825,13 +1075,13 @@ namespace obvirex
         public static int Search_FileFormat2()
         {
             int cnt = 0;
-            foreach (string name in SubKeyNames(weltanex.RootKeys.HKEY_CLASSES_ROOT, ""))
+            foreach (string name in SubKeyNames(RootKeys.HKEY_CLASSES_ROOT, ""))
             {
                 Scanned++;
                 using (RegistryKey key = name.StartsWith(".") && !STOP ? Registry.ClassesRoot.OpenSubKey(name) : null)
                 {
                     string str_Type = key == null ? "" : Convert.ToString(key.GetValue(""));
-                    if (str_Type.Length > 0 && Registry.ClassesRoot.OpenSubKey(str_Type) == null && Add_Item(str_Type, name, true, (int)RC_Groups.GROUP_FILEFORMAT2, weltanex.RootKeys.HKEY_CLASSES_ROOT, name, null))
+                    if (str_Type.Length > 0 && Registry.ClassesRoot.OpenSubKey(str_Type) == null && Add_Item(str_Type, name, true, (int)RC_Groups.GROUP_FILEFORMAT2, RootKeys.HKEY_CLASSES_ROOT, name, null))
                     {
                         cnt++;
                     }
@@ -844,9 +1094,9 @@ namespace obvirex
         public static int Search_FileFormat3()
         {
             int cnt = 0;
-            foreach (string name in SubKeyNames(weltanex.RootKeys.HKEY_CLASSES_ROOT, ""))
+            foreach (string name in SubKeyNames(RootKeys.HKEY_CLASSES_ROOT, ""))
             {
-                cnt += Search_SubKeys(weltanex.RootKeys.HKEY_CLASSES_ROOT, name + "\\shell", RC_Groups.GROUP_FILEFORMAT3, sub => new string[] { "command" });
+                cnt += Search_SubKeys(RootKeys.HKEY_CLASSES_ROOT, name + "\\shell", RC_Groups.GROUP_FILEFORMAT3, sub => new string[] { "command" });
             }
 
             return cnt;
@@ -885,7 +1135,7 @@ namespace obvirex
         public static int Search_Icons()
         {
             int cnt = 0;
-            cnt = Search_Icons_Rek(weltanex.RootKeys.HKEY_CLASSES_ROOT, "");
+            cnt = Search_Icons_Rek(RootKeys.HKEY_CLASSES_ROOT, "");
             return cnt;
         }
     }
@@ -959,12 +1209,18 @@ namespace obbeZa
 
         public static bool MoveToRecycleBin(string FullFileName)
         {
-            return true;
+            SHFILEOPSTRUCT fileop = new SHFILEOPSTRUCT();
+            fileop.wFunc = FO_DELETE;
+            fileop.pFrom = FullFileName + "\0\0";
+            fileop.fFlags = (short)(FOF_ALLOWUNDO | FOF_NOCONFIRMATION);
+            return SHFileOperation(ref fileop) == 0;
         }
 
         public static System.Drawing.Icon GetIcon(string FilePath, bool Small)
         {
-            return null;
+            SHFILEINFO info = new SHFILEINFO();
+            Win32.SHGetFileInfo(FilePath, 0, ref info, (uint)Marshal.SizeOf(info), Win32.SHGFI_ICON | (Small ? Win32.SHGFI_SMALLICON : Win32.SHGFI_LARGEICON));
+            return info.hIcon == IntPtr.Zero ? null : System.Drawing.Icon.FromHandle(info.hIcon);
         }
 
         public struct SHFILEINFO
@@ -1196,9 +1452,9 @@ namespace weltanex
             uint result = 0;
             try
             {
-                using (System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("SELECT ParentProcessId FROM Win32_Process WHERE ProcessId = " + PID))
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT ParentProcessId FROM Win32_Process WHERE ProcessId = " + PID))
                 {
-                    foreach (System.Management.ManagementObject process in searcher.Get())
+                    foreach (ManagementObject process in searcher.Get())
                     {
                         result = (uint)process["ParentProcessId"];
                     }
@@ -1223,7 +1479,7 @@ namespace weltanex
         {
             get
             {
-                return new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
+                return new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
             }
         }
 
@@ -1231,7 +1487,7 @@ namespace weltanex
         {
             get
             {
-                return new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.PowerUser);
+                return new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.PowerUser);
             }
         }
 
@@ -1255,9 +1511,9 @@ namespace weltanex
             string result = "";
             try
             {
-                using (System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher("SELECT * FROM Win32_Process WHERE ProcessId = " + PID))
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Process WHERE ProcessId = " + PID))
                 {
-                    foreach (System.Management.ManagementObject process in searcher.Get())
+                    foreach (ManagementObject process in searcher.Get())
                     {
                         object[] owner = new object[2];
                         object[] sid = new object[1];
@@ -1289,9 +1545,9 @@ namespace weltanex
             bool result = false;
             try
             {
-                System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(str_ExeFileName, str_arguments);
+                ProcessStartInfo info = new ProcessStartInfo(str_ExeFileName, str_arguments);
                 info.WindowStyle = WindowStyles[(int)int_visibility];
-                result = System.Diagnostics.Process.Start(info) != null;
+                result = Process.Start(info) != null;
             }
             catch (Exception)
             {
@@ -1305,9 +1561,9 @@ namespace weltanex
             bool result = false;
             try
             {
-                System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(str_ExeFileName, str_arguments);
+                ProcessStartInfo info = new ProcessStartInfo(str_ExeFileName, str_arguments);
                 info.WindowStyle = WindowStyles[(int)int_visibility];
-                System.Diagnostics.Process.Start(info).WaitForExit();
+                Process.Start(info).WaitForExit();
                 result = true;
             }
             catch (Exception)
@@ -1320,12 +1576,12 @@ namespace weltanex
         /// <summary>
         /// The ProcessWindowStyle of each TVisibility
         /// </summary>
-        private static System.Diagnostics.ProcessWindowStyle[] WindowStyles = { System.Diagnostics.ProcessWindowStyle.Hidden, System.Diagnostics.ProcessWindowStyle.Normal, System.Diagnostics.ProcessWindowStyle.Minimized, System.Diagnostics.ProcessWindowStyle.Maximized };
+        private static ProcessWindowStyle[] WindowStyles = { ProcessWindowStyle.Hidden, ProcessWindowStyle.Normal, ProcessWindowStyle.Minimized, ProcessWindowStyle.Maximized };
 
         public static bool VistaRunAsAdmin(string str_ExeFileName, string str_arguments, TVisibility uint_visibility)
         {
             TShellExecuteInfo info = new TShellExecuteInfo();
-            info.cbSize = System.Runtime.InteropServices.Marshal.SizeOf(info);
+            info.cbSize = Marshal.SizeOf(info);
             info.lpVerb = "runas";
             info.lpFile = str_ExeFileName;
             info.lpParameters = str_arguments;
@@ -1337,7 +1593,7 @@ namespace weltanex
         public static int KillProcess(string str_ProcessName, int int_TimeOut)
         {
             int result = 0;
-            foreach (System.Diagnostics.Process process in System.Diagnostics.Process.GetProcessesByName(str_ProcessName))
+            foreach (Process process in Process.GetProcessesByName(str_ProcessName))
             {
                 try
                 {
@@ -1360,7 +1616,7 @@ namespace weltanex
             string result = "";
             try
             {
-                using (System.ServiceProcess.ServiceController service = new System.ServiceProcess.ServiceController(str_ServiceName))
+                using (ServiceController service = new ServiceController(str_ServiceName))
                 {
                     result = service.DisplayName;
                 }
@@ -1377,10 +1633,10 @@ namespace weltanex
             bool result = false;
             try
             {
-                using (System.ServiceProcess.ServiceController service = new System.ServiceProcess.ServiceController(str_ServiceName))
+                using (ServiceController service = new ServiceController(str_ServiceName))
                 {
                     service.Start();
-                    service.WaitForStatus(System.ServiceProcess.ServiceControllerStatus.Running, TimeSpan.FromMilliseconds(int_WaitTime));
+                    service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMilliseconds(int_WaitTime));
                     result = true;
                 }
             }
@@ -1396,10 +1652,10 @@ namespace weltanex
             bool result = false;
             try
             {
-                using (System.ServiceProcess.ServiceController service = new System.ServiceProcess.ServiceController(str_ServiceName))
+                using (ServiceController service = new ServiceController(str_ServiceName))
                 {
                     service.Stop();
-                    service.WaitForStatus(System.ServiceProcess.ServiceControllerStatus.Stopped, TimeSpan.FromMilliseconds(int_WaitTime));
+                    service.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromMilliseconds(int_WaitTime));
                     result = true;
                 }
             }
@@ -1415,9 +1671,9 @@ namespace weltanex
             bool result = false;
             try
             {
-                using (System.ServiceProcess.ServiceController service = new System.ServiceProcess.ServiceController(str_ServiceName))
+                using (ServiceController service = new ServiceController(str_ServiceName))
                 {
-                    result = service.Status == System.ServiceProcess.ServiceControllerStatus.Running;
+                    result = service.Status == ServiceControllerStatus.Running;
                 }
             }
             catch (Exception)
@@ -1459,50 +1715,138 @@ namespace weltanex
             NativeProtection.LoadNativeLibrary();
         }
 
+        /// <summary>
+        /// The text of Key in the translation, null where it lacks it
+        /// </summary>
+        private static string Lookup(string Key)
+        {
+            Match match = Regex.Match(str_nlang, "^" + Regex.Escape(Key) + "=(.*)$", RegexOptions.Multiline);
+            return match.Success ? match.Groups[1].Value : null;
+        }
+
+        /// <summary>
+        /// Sets Key to Text in the translation
+        /// </summary>
+        private static void Store(string Key, string Text)
+        {
+            str_nlang = Regex.Replace(str_nlang, "^" + Regex.Escape(Key) + "=.*\n", "", RegexOptions.Multiline) + Key + "=" + Text + "\n";
+        }
+
         private static void SaveControl(Control obj, string str_FormName)
         {
+            Store(str_FormName + "." + obj.Name, obj.Text);
         }
 
         public static void SaveControls(Control obj, string str_FormName)
         {
+            SaveControl(obj, str_FormName);
+            foreach (Control child in obj.Controls)
+            {
+                SaveControls(child, str_FormName);
+            }
         }
 
         private static void LoadControl(Control obj, string str_FormName)
         {
+            string str_Text = Lookup(str_FormName + "." + obj.Name);
+            if (str_Text != null)
+            {
+                obj.Text = str_Text;
+                int_ControlsDone++;
+            }
+            else
+            {
+                int_ItemsMissing++;
+                if (DebugTextBox != null)
+                {
+                    DebugTextBox.AppendText(str_FormName + "." + obj.Name + Environment.NewLine);
+                }
+            }
         }
 
         public static void LoadControls(Control obj, string str_FormName)
         {
+            LoadControl(obj, str_FormName);
+            foreach (Control child in obj.Controls)
+            {
+                LoadControls(child, str_FormName);
+            }
         }
 
         public static void Init(string TranslationFolder, string Version)
         {
+            str_TranslationFolder = TranslationFolder;
+            str_Version = Version;
+            str_TranslationIndexFile = Path.Combine(TranslationFolder, "index.txt");
+            str_OSLanguage = System.Globalization.CultureInfo.InstalledUICulture.TwoLetterISOLanguageName;
+            str_index = File.Exists(str_TranslationIndexFile) ? File.ReadAllText(str_TranslationIndexFile) : "";
+            MatchCollection matches = Regex.Matches(str_index, "^([^=\r\n]+)=(.*?)\r?$", RegexOptions.Multiline);
+            int_IndexCount = matches.Count;
+            str_Translation_FileNames = new string[int_IndexCount];
+            str_Translation_DisplayNames = new string[int_IndexCount];
+            for (int i = 0; i < int_IndexCount; i++)
+            {
+                str_Translation_FileNames[i] = matches[i].Groups[1].Value;
+                str_Translation_DisplayNames[i] = matches[i].Groups[2].Value;
+            }
         }
 
         public static bool LoadTranslation(string TranslationName)
         {
+            string str_File = Path.Combine(str_TranslationFolder, TranslationName + ".txt");
+            if (!File.Exists(str_File))
+            {
+                return false;
+            }
+
+            str_nlang = File.ReadAllText(str_File).Replace("\r", "").TrimEnd('\n') + "\n";
+            str_CurrentTranslation = TranslationName;
+            int int_Index = Array.IndexOf(str_Translation_FileNames, TranslationName);
+            str_CurrentDisplayName = int_Index < 0 ? TranslationName : str_Translation_DisplayNames[int_Index];
+            int_nlangCount = Regex.Matches(str_nlang, "^[^=\n]+=", RegexOptions.Multiline).Count;
             return true;
         }
 
         public static void SaveToTranslationFile()
         {
+            Store("Version", str_Version);
+            File.WriteAllText(Path.Combine(str_TranslationFolder, str_CurrentTranslation + ".txt"), str_nlang);
         }
 
         public static int SaveHardcoded(System.Type Class)
         {
             int result = 0;
+            foreach (FieldInfo field in Class.GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                if (field.FieldType == typeof(string))
+                {
+                    Store(Class.Name + "." + field.Name, (string)field.GetValue(null));
+                    result++;
+                }
+            }
+
             return result;
         }
 
         public static int LoadHardcoded(System.Type Class)
         {
             int result = 0;
+            foreach (FieldInfo field in Class.GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                string str_Text = Lookup(Class.Name + "." + field.Name);
+                if (field.FieldType == typeof(string) && str_Text != null)
+                {
+                    field.SetValue(null, str_Text);
+                    result++;
+                }
+            }
+
             return result;
         }
 
         public static string GetHardcoded(System.Type Class, string Search)
         {
-            return "";
+            return Lookup(Class.Name + "." + Search) ?? (string)Class.GetField(Search).GetValue(null);
         }
     }
 }

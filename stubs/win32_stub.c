@@ -61,6 +61,19 @@ typedef struct
 } SHFILEOPSTRUCT;
 #pragma pack(pop)
 
+/* mkdir -p */
+static void make_path(const char *path)
+{
+    char part[4096];
+    const char *slash = path;
+    while ((slash = strchr(slash + 1, '/')) != NULL)
+    {
+        snprintf(part, sizeof part, "%.*s", (int)(slash - path), path);
+        mkdir(part, 0700);
+    }
+    mkdir(path, 0700);
+}
+
 static int move_to_trash(const char *file)
 {
     char full[4096], trash[4096], name[4096], path[9000], date[32];
@@ -74,11 +87,10 @@ static int move_to_trash(const char *file)
         snprintf(trash, sizeof trash, "%s/Trash", data);
     else
         snprintf(trash, sizeof trash, "%s/.local/share/Trash", getenv("HOME"));
-    mkdir(trash, 0700);
     snprintf(path, sizeof path, "%s/files", trash);
-    mkdir(path, 0700);
+    make_path(path);
     snprintf(path, sizeof path, "%s/info", trash);
-    mkdir(path, 0700);
+    make_path(path);
     for (n = 0; n == 0 || access(path, F_OK) == 0; n++)
     {
         snprintf(name, sizeof name, n ? "%s.%d" : "%s", strrchr(full, '/') + 1, n);
@@ -105,7 +117,6 @@ int SHFileOperation(SHFILEOPSTRUCT *op)
         if ((op->fFlags & 64) ? move_to_trash(file) : remove(file))
             result = 1;
     }
-    op->fAnyOperationsAborted = 0;
     return result;
 }
 
@@ -148,6 +159,7 @@ void *SHGetFileInfo(const char *path, unsigned int attributes, void *info, unsig
     return NULL;
 }
 
+/* SHELLEXECUTEINFO up to the last field read here */
 typedef struct
 {
     int cbSize;
@@ -156,15 +168,6 @@ typedef struct
     const char *lpVerb;
     const char *lpFile;
     const char *lpParameters;
-    const char *lpDirectory;
-    int nShow;
-    void *hInstApp;
-    void *lpIDList;
-    const char *lpClass;
-    void *hkeyClass;
-    unsigned int dwHotKey;
-    void *hIcon;
-    void *hProcess;
 } SHELLEXECUTEINFO;
 
 int ShellExecuteEx(SHELLEXECUTEINFO *info)

@@ -71,19 +71,15 @@ namespace SolveVel_SpeedUp
                 panel.Controls.Add(buttons[i]);
             }
 
-            cbLanguage.Name = "cbLanguage";
             cbLanguage.DropDownStyle = ComboBoxStyle.DropDownList;
             panel.Controls.Add(cbLanguage);
-            lvResults.Name = "lvResults";
             lvResults.Dock = DockStyle.Fill;
             lvResults.View = View.Details;
             lvResults.CheckBoxes = true;
             lvResults.Columns.Add("Name", 300);
             lvResults.Columns.Add("Path", 300);
             lvResults.Columns.Add("Group / Size", 150);
-            lblStatus.Name = "lblStatus";
             lblStatus.Dock = DockStyle.Bottom;
-            pbProgress.Name = "pbProgress";
             pbProgress.Dock = DockStyle.Bottom;
             Controls.Add(lvResults);
             Controls.Add(panel);
@@ -99,7 +95,7 @@ namespace SolveVel_SpeedUp
             btnStop.Click += btnStop_Click;
             lvResults.ItemChecked += lvResults_ItemChecked;
             cbLanguage.SelectedIndexChanged += cbLanguage_SelectedIndexChanged;
-            mirabex_nlang2.Init(Path.Combine(mirabex_apptools.AppPath, "lang"), Application.ProductVersion);
+            mirabex_nlang2.Init(Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "lang"), Application.ProductVersion);
             if (mirabex_nlang2.int_IndexCount > 0)
             {
                 cbLanguage.Items.AddRange(mirabex_nlang2.str_Translation_DisplayNames);
@@ -161,7 +157,7 @@ namespace SolveVel_SpeedUp
                 mirabex_DC.Add_AllFilesInDir(str_dir, "*", (int)DC_Groups.GROUP_TEMPFOLDER, false);
             }
 
-            mirabex_DC.Add_AllFilesInDir(Path.Combine(mirabex_apptools.WinDir, "Minidump"), "*.dmp", (int)DC_Groups.GROUP_MINIDUMP, false);
+            mirabex_DC.Add_AllFilesInDir(Path.Combine(mirabex_apptools.WinDir, "Minidump"), "*.dmp", (int)DC_Groups.GROUP_MINIDUMP, true);
             foreach (char letter in mirabex_DC.HDDS)
             {
                 mirabex_DC.ScanDir(letter + ":\\", false);
@@ -174,11 +170,6 @@ namespace SolveVel_SpeedUp
 
             int_Mode = 2;
             lblStatus.Text = String.Format(str_JunkDone, mirabex_DC.Scanned_Folders, mirabex_DC.Scanned_Files, mirabex_DC.Entries.Count, mirabex_DC.GetCheckedEntriesBytes());
-        }
-
-        private List<string>[] FileLists()
-        {
-            return new List<string>[] { IC.Filelist_IE_Cache, IC.Filelist_IE_Cookies, IC.Filelist_IE_History, IC.Filelist_FIREFOX_Cache, IC.Filelist_FIREFOX_Cookies, IC.Filelist_FIREFOX_History };
         }
 
         private void btnInternet_Click(object sender, EventArgs e)
@@ -298,7 +289,7 @@ namespace SolveVel_SpeedUp
                     IC.Delete_IE_TypedURLs();
                 }
 
-                List<string>[] lists = FileLists();
+                List<string>[] lists = { IC.Filelist_IE_Cache, IC.Filelist_IE_Cookies, IC.Filelist_IE_History, IC.Filelist_FIREFOX_Cache, IC.Filelist_FIREFOX_Cookies, IC.Filelist_FIREFOX_History };
                 for (int i = 0; i < lists.Length; i++)
                 {
                     if (lvResults.Items[i + 1].Checked)

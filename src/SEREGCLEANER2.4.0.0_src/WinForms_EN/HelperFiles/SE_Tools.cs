@@ -18,9 +18,6 @@ namespace weltanex
         HKEY_USERS = 6
     }
 
-    /// <summary>
-    /// The Windows versions that GetWindowsMainVersion tells apart
-    /// </summary>
     public enum TWindowsVersion
     {
         NoWindows = 0,
@@ -34,9 +31,6 @@ namespace weltanex
         WinVista = 8
     }
 
-    /// <summary>
-    /// The window state a program is started in (SW_...)
-    /// </summary>
     public enum TVisibility
     {
         Hidden = 0,
@@ -45,9 +39,6 @@ namespace weltanex
         Maximized = 3
     }
 
-    /// <summary>
-    /// SHELLEXECUTEINFO for ShellExecuteEx
-    /// </summary>
     public struct TShellExecuteInfo
     {
         public int cbSize;
@@ -67,17 +58,11 @@ namespace weltanex
         public IntPtr hProcess;
     }
 
-    /// <summary>
-    /// The events of SHChangeNotify
-    /// </summary>
     public enum HChangeNotifyEventID
     {
         SHCNE_ASSOCCHANGED = 0x08000000
     }
 
-    /// <summary>
-    /// The flags of SHChangeNotify
-    /// </summary>
     public enum HChangeNotifyFlags
     {
         SHCNF_IDLIST = 0
