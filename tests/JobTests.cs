@@ -26,6 +26,7 @@ namespace SolveVel_SpeedUp.Tests
             Environment.SetEnvironmentVariable("WINDIR", Path.Combine(Root, "Windows"));
             Environment.SetEnvironmentVariable("HOME", Root);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "share"));
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
         }
 
         private static MainForm OpenWindow()
