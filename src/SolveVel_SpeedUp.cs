@@ -663,24 +663,7 @@ namespace telmeZo
                 }
 
                 Application.DoEvents();
-                bool b_Done = false;
-                try
-                {
-                    if (b_UseRecyleBin)
-                    {
-                        b_Done = obbeZa.mirabex_ShellStuff.MoveToRecycleBin(str_File);
-                    }
-                    else
-                    {
-                        File.Delete(str_File);
-                        b_Done = true;
-                    }
-                }
-                catch (Exception)
-                {
-                }
-
-                if (b_Done)
+                if (obbeZa.mirabex_ShellStuff.DeleteFile(str_File, b_UseRecyleBin))
                 {
                     Liste.Remove(str_File);
                     result++;
@@ -1214,6 +1197,31 @@ namespace obbeZa
             fileop.pFrom = FullFileName + "\0\0";
             fileop.fFlags = (short)(FOF_ALLOWUNDO | FOF_NOCONFIRMATION);
             return SHFileOperation(ref fileop) == 0;
+        }
+
+        /// <summary>
+        /// Moves the file to the recycle bin (UseRecycleBin) or deletes it; false when that failed
+        /// </summary>
+        public static bool DeleteFile(string FullFileName, bool UseRecycleBin)
+        {
+            bool result = false;
+            try
+            {
+                if (UseRecycleBin)
+                {
+                    result = MoveToRecycleBin(FullFileName);
+                }
+                else
+                {
+                    File.Delete(FullFileName);
+                    result = true;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return result;
         }
 
         public static System.Drawing.Icon GetIcon(string FilePath, bool Small)

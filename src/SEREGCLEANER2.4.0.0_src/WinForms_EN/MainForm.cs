@@ -243,25 +243,7 @@ namespace SolveVel_SpeedUp
                         continue;
                     }
 
-                    string str_File = Path.Combine(entry.Folder, entry.Filename);
-                    bool b_Done = false;
-                    try
-                    {
-                        if (mirabex_DC.b_UseRecyleBin)
-                        {
-                            b_Done = obbeZa.mirabex_ShellStuff.MoveToRecycleBin(str_File);
-                        }
-                        else
-                        {
-                            File.Delete(str_File);
-                            b_Done = true;
-                        }
-                    }
-                    catch (Exception)
-                    {
-                    }
-
-                    if (b_Done)
+                    if (obbeZa.mirabex_ShellStuff.DeleteFile(Path.Combine(entry.Folder, entry.Filename), mirabex_DC.b_UseRecyleBin))
                     {
                         mirabex_DC.Deleted++;
                     }
