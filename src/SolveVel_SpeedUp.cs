@@ -232,7 +232,7 @@ namespace cyveto
             Upped_TEMPVariable = Environment.GetEnvironmentVariable(NativeProtection.DecodeString("VABFAE0AUAA="));
             System.Text.StringBuilder longPath = new System.Text.StringBuilder(1024);
             obbeZa.mirabex_ShellStuff.GetLongPathName(Upped_TEMPVariable, longPath, longPath.Capacity);
-            Upped_TEMPVariable = longPath.ToString();
+            Upped_TEMPVariable = longPath.ToString().ToUpper();
             HDDS = "";
             for (int i = 65; i < 91; i++)
             {
@@ -1064,9 +1064,12 @@ namespace obvirex
                 using (RegistryKey key = name.StartsWith(".") && !STOP ? Registry.ClassesRoot.OpenSubKey(name) : null)
                 {
                     string str_Type = key == null ? "" : Convert.ToString(key.GetValue(""));
-                    if (str_Type.Length > 0 && Registry.ClassesRoot.OpenSubKey(str_Type) == null && Add_Item(str_Type, name, true, (int)RC_Groups.GROUP_FILEFORMAT2, RootKeys.HKEY_CLASSES_ROOT, name, null))
+                    using (RegistryKey type = str_Type.Length > 0 ? Registry.ClassesRoot.OpenSubKey(str_Type) : null)
                     {
-                        cnt++;
+                        if (str_Type.Length > 0 && type == null && Add_Item(str_Type, name, true, (int)RC_Groups.GROUP_FILEFORMAT2, RootKeys.HKEY_CLASSES_ROOT, name, null))
+                        {
+                            cnt++;
+                        }
                     }
                 }
             }

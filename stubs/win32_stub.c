@@ -1,7 +1,6 @@
 /* Stand-in for the parts of kernel32.dll and shell32.dll that SolveVel SpeedUp calls,
    built into libwin32_stub.so and reached under Mono through the dllmap in the exe's .config.
-   Folders: WINDIR, else $HOME/.solvevel/Windows; the shell folders lie under $HOME/.solvevel;
-   the recycle bin is the freedesktop trash ($XDG_DATA_HOME/Trash, else $HOME/.local/share/Trash). */
+   Its folders are listed in the README. */
 #define _GNU_SOURCE
 #include <stdio.h>
 #include <stdlib.h>
@@ -151,12 +150,6 @@ int SHGetPathFromIDList(const char *pidl, char *path)
         return 0;
     strcpy(path, pidl);
     return 1;
-}
-
-/* There are no shell icons here. */
-void *SHGetFileInfo(const char *path, unsigned int attributes, void *info, unsigned int size, unsigned int flags)
-{
-    return NULL;
 }
 
 /* SHELLEXECUTEINFO up to the last field read here */

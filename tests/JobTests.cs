@@ -158,6 +158,8 @@ namespace SolveVel_SpeedUp.Tests
                 }
 
                 Get<Button>(form, "btnClean").PerformClick();
+                Get<Button>(form, "btnClean").PerformClick();
+                Assert.Equal(0, mirabex_rc.Deleted);
                 Get<Button>(form, "btnRegistry").PerformClick();
                 Assert.Equal(new string[] { expected[0] }, FoundHere());
                 Assert.All(rows, row => Assert.NotNull(Registry.GetValue(f(row[0], "ok"), name(row, "ok"), null)));
@@ -189,8 +191,12 @@ namespace SolveVel_SpeedUp.Tests
                 Assert.Equal(junk.OrderBy(f => f), mirabex_DC.Entries.FindAll(e => e.Checked).Select(e => Path.Combine(e.Folder, e.Filename)).OrderBy(f => f));
                 Assert.Equal(1, mirabex_DC.CountEntriesOfGroup((int)DC_Groups.GROUP_MINIDUMP));
                 Assert.Equal(12, mirabex_DC.GetCheckedEntriesBytes());
+                ListViewItem first = Get<ListView>(form, "lvResults").Items[0];
+                form.BeginInvoke((Action)(() => first.Checked = !(first.Checked = !first.Checked)));
                 Get<Button>(form, "btnClean").PerformClick();
                 Assert.Equal(3, mirabex_DC.Deleted);
+                Get<Button>(form, "btnClean").PerformClick();
+                Assert.Equal(0, mirabex_DC.Deleted + mirabex_DC.DeleteErrors);
                 Assert.False(junk.Any(File.Exists) || Directory.Exists(Path.Combine(str_Temp, "sub")));
                 Assert.True(File.Exists(Path.Combine(Root, "share", "Trash", "files", "x.dmp")));
             }
@@ -259,7 +265,7 @@ namespace SolveVel_SpeedUp.Tests
                 mirabex_nlang2.SaveControls(form, form.Name);
                 Assert.Equal(11, mirabex_nlang2.SaveHardcoded(typeof(MainForm)));
                 mirabex_nlang2.SaveToTranslationFile();
-                    Assert.True(mirabex_nlang2.LoadTranslation("saved"));
+                Assert.True(mirabex_nlang2.LoadTranslation("saved"));
                 mirabex_nlang2.LoadControls(form, form.Name);
                 Assert.Equal("Halt", Get<Button>(form, "btnStop").Text);
                 Assert.Equal("{0} entfernt, {1} Fehler.", mirabex_nlang2.GetHardcoded(typeof(MainForm), "str_CleanDone"));

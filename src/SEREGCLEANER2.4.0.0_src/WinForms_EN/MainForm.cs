@@ -197,6 +197,7 @@ namespace SolveVel_SpeedUp
             if (int_Mode == 1)
             {
                 mirabex_rc.STOP = false;
+                mirabex_rc.Deleted = mirabex_rc.DeleteErrors = 0;
                 for (int i = 0; i < mirabex_rc.Entries.Count && !mirabex_rc.STOP; i++)
                 {
                     RCEntry entry = mirabex_rc.Entries[i];
@@ -235,9 +236,11 @@ namespace SolveVel_SpeedUp
             else if (int_Mode == 2)
             {
                 mirabex_DC.STOP = false;
-                foreach (DCEntry entry in mirabex_DC.Entries)
+                mirabex_DC.Deleted = mirabex_DC.DeleteErrors = 0;
+                for (int i = 0; i < mirabex_DC.Entries.Count; i++)
                 {
                     Application.DoEvents();
+                    DCEntry entry = mirabex_DC.Entries[i];
                     if (!entry.Checked || mirabex_DC.STOP)
                     {
                         continue;
@@ -246,6 +249,7 @@ namespace SolveVel_SpeedUp
                     if (obbeZa.mirabex_ShellStuff.DeleteFile(Path.Combine(entry.Folder, entry.Filename), mirabex_DC.b_UseRecyleBin))
                     {
                         mirabex_DC.Deleted++;
+                        lvResults.Items[i].Checked = false;
                     }
                     else
                     {
