@@ -279,8 +279,7 @@ namespace cyveto
 
         public static int CountEntriesOfGroup(int GroupIndex)
         {
-            int result = 0;
-            result = Entries.FindAll(entry => GroupIndex == (int)DC_Groups.GROUP_ALL || entry.GroupIndex == GroupIndex).Count;
+            int result = Entries.FindAll(entry => GroupIndex == (int)DC_Groups.GROUP_ALL || entry.GroupIndex == GroupIndex).Count;
             return result;
         }
 
@@ -532,108 +531,72 @@ namespace telmeZo
         public static int Scan_IE_Cache(out long bytes)
         {
             int result = 0;
-            try
-            {
-                Filelist_IE_Cache.Clear();
-                Add_to_FileList(ShellFolder(0x20), "*", Filelist_IE_Cache, 0, out bytes);
-                result = Filelist_IE_Cache.Count;
-                return result;
-            }
-            finally
-            {
-            }
+            Filelist_IE_Cache.Clear();
+            Add_to_FileList(ShellFolder(0x20), "*", Filelist_IE_Cache, 0, out bytes);
+            result = Filelist_IE_Cache.Count;
+            return result;
         }
 
         public static int Scan_IE_Cookies(out long bytes)
         {
             int result = 0;
-            try
-            {
-                Filelist_IE_Cookies.Clear();
-                Add_to_FileList(ShellFolder(0x21), "*", Filelist_IE_Cookies, 0, out bytes);
-                result = Filelist_IE_Cookies.Count;
-                return result;
-            }
-            finally
-            {
-            }
+            Filelist_IE_Cookies.Clear();
+            Add_to_FileList(ShellFolder(0x21), "*", Filelist_IE_Cookies, 0, out bytes);
+            result = Filelist_IE_Cookies.Count;
+            return result;
         }
 
         public static int Scan_IE_History(out long bytes)
         {
             int result = 0;
-            try
-            {
-                Filelist_IE_History.Clear();
-                Add_to_FileList(ShellFolder(0x22), "*", Filelist_IE_History, 0, out bytes);
-                result = Filelist_IE_History.Count;
-                return result;
-            }
-            finally
-            {
-            }
+            Filelist_IE_History.Clear();
+            Add_to_FileList(ShellFolder(0x22), "*", Filelist_IE_History, 0, out bytes);
+            result = Filelist_IE_History.Count;
+            return result;
         }
 
         public static int Scan_FIREFOX_Cache(out long bytes)
         {
             int result = 0;
-            try
+            bytes = 0;
+            Filelist_FIREFOX_Cache.Clear();
+            foreach (string str_Profile in FirefoxProfiles())
             {
-                bytes = 0;
-                Filelist_FIREFOX_Cache.Clear();
-                foreach (string str_Profile in FirefoxProfiles())
-                {
-                    string str_Local = Path.Combine(ShellFolder(0x1c), "Mozilla", "Firefox", "Profiles", Path.GetFileName(str_Profile));
-                    Add_to_FileList(Path.Combine(Directory.Exists(str_Local) ? str_Local : str_Profile, "Cache"), "*", Filelist_FIREFOX_Cache, bytes, out bytes);
-                }
+                string str_Local = Path.Combine(ShellFolder(0x1c), "Mozilla", "Firefox", "Profiles", Path.GetFileName(str_Profile));
+                Add_to_FileList(Path.Combine(Directory.Exists(str_Local) ? str_Local : str_Profile, "Cache"), "*", Filelist_FIREFOX_Cache, bytes, out bytes);
+            }
 
-                result = Filelist_FIREFOX_Cache.Count;
-                return result;
-            }
-            finally
-            {
-            }
+            result = Filelist_FIREFOX_Cache.Count;
+            return result;
         }
 
         public static int Scan_FIREFOX_Cookies(out long bytes)
         {
             int result = 0;
-            try
+            bytes = 0;
+            Filelist_FIREFOX_Cookies.Clear();
+            foreach (string str_Profile in FirefoxProfiles())
             {
-                bytes = 0;
-                Filelist_FIREFOX_Cookies.Clear();
-                foreach (string str_Profile in FirefoxProfiles())
-                {
-                    Add_to_FileList(str_Profile, "cookies.txt", Filelist_FIREFOX_Cookies, bytes, out bytes);
-                    Add_to_FileList(str_Profile, "cookies.sqlite", Filelist_FIREFOX_Cookies, bytes, out bytes);
-                }
+                Add_to_FileList(str_Profile, "cookies.txt", Filelist_FIREFOX_Cookies, bytes, out bytes);
+                Add_to_FileList(str_Profile, "cookies.sqlite", Filelist_FIREFOX_Cookies, bytes, out bytes);
+            }
 
-                result = Filelist_FIREFOX_Cookies.Count;
-                return result;
-            }
-            finally
-            {
-            }
+            result = Filelist_FIREFOX_Cookies.Count;
+            return result;
         }
 
         public static int Scan_FIREFOX_History(out long bytes)
         {
             int result = 0;
-            try
+            bytes = 0;
+            Filelist_FIREFOX_History.Clear();
+            foreach (string str_Profile in FirefoxProfiles())
             {
-                bytes = 0;
-                Filelist_FIREFOX_History.Clear();
-                foreach (string str_Profile in FirefoxProfiles())
-                {
-                    Add_to_FileList(str_Profile, "history.dat", Filelist_FIREFOX_History, bytes, out bytes);
-                }
+                Add_to_FileList(str_Profile, "history.dat", Filelist_FIREFOX_History, bytes, out bytes);
+            }
 
-                result = Filelist_FIREFOX_History.Count;
-                return result;
-            }
-            finally
-            {
-            }
+            result = Filelist_FIREFOX_History.Count;
+            return result;
         }
 
         public static int Delete_Filelist(List<string> Liste)
@@ -773,15 +736,13 @@ namespace obvirex
 
         public static int CountEntriesOfGroup(int GroupIndex)
         {
-            int result = 0;
-            result = Entries.FindAll(entry => GroupIndex == (int)RC_Groups.GROUP_ALL || entry.GroupIndex == GroupIndex).Count;
+            int result = Entries.FindAll(entry => GroupIndex == (int)RC_Groups.GROUP_ALL || entry.GroupIndex == GroupIndex).Count;
             return result;
         }
 
         private static bool Add_Item(string FullPath, string DisplayName, bool Checked, int GroupIndex, weltanex.RootKeys root, string Key, string Value)
         {
-            bool result = true;
-            result = !Entries.Exists(entry => entry.RootKey == root && entry.Key == Key && entry.Value == Value);
+            bool result = !Entries.Exists(entry => entry.RootKey == root && entry.Key == Key && entry.Value == Value);
             if (result)
             {
                 RCEntry entry = new RCEntry();
@@ -806,17 +767,15 @@ namespace obvirex
 
         public static string RC_GetRealFilename(string fullpath)
         {
-            string str = "";
-            str = Environment.ExpandEnvironmentVariables(fullpath).Trim();
+            string str = Environment.ExpandEnvironmentVariables(fullpath).Trim();
             str = Regex.Match(str, "^\"(?<f>[^\"]*)\"|^(?<f>.*?\\.\\w+)(?=[\\s,]|$)|^(?<f>[^,]*)").Groups["f"].Value;
             return str;
         }
 
         public static bool RC_CheckFile(string fullpath)
         {
-            bool flag = true;
             string str = RC_GetRealFilename(fullpath);
-            flag = str.Length == 0 || File.Exists(str) || Directory.Exists(str);
+            bool flag = str.Length == 0 || File.Exists(str) || Directory.Exists(str);
             if (!flag && str.IndexOfAny(new char[] { '\\', '/' }) < 0)
             {
                 flag = File.Exists(Path.Combine(mirabex_apptools.SysDir, str)) || File.Exists(Path.Combine(mirabex_apptools.WinDir, str));
@@ -911,8 +870,7 @@ namespace obvirex
 
         public static int Search_Shared()
         {
-            int cnt = 0;
-            cnt = Search_Values(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\SharedDLLs", RC_Groups.GROUP_SHARED, (name, data) => RC_CheckFile(name) ? null : name);
+            int cnt = Search_Values(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\SharedDLLs", RC_Groups.GROUP_SHARED, (name, data) => RC_CheckFile(name) ? null : name);
             return cnt;
         }
 
@@ -929,20 +887,18 @@ namespace obvirex
 
         public static int Search_Fonts()
         {
-            int cnt = 0;
             IntPtr pidl;
             StringBuilder sb = new StringBuilder(260);
             SHGetSpecialFolderLocation(IntPtr.Zero, 0x14, out pidl);
             SHGetPathFromIDList(pidl, sb);
             Marshal.FreeCoTaskMem(pidl);
-            cnt = Search_Values(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Fonts", RC_Groups.GROUP_FONTS, (name, data) => RC_CheckFile(Path.Combine(sb.ToString(), data)) ? null : data);
+            int cnt = Search_Values(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Fonts", RC_Groups.GROUP_FONTS, (name, data) => RC_CheckFile(Path.Combine(sb.ToString(), data)) ? null : data);
             return cnt;
         }
 
         public static int Search_AppPaths()
         {
-            int cnt = 0;
-            cnt = Search_SubKeys(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths", RC_Groups.GROUP_APPPATH, sub => new string[] { "" });
+            int cnt = Search_SubKeys(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths", RC_Groups.GROUP_APPPATH, sub => new string[] { "" });
             return cnt;
         }
 
@@ -975,8 +931,7 @@ namespace obvirex
 
         public static int Search_COMOLE2()
         {
-            int cnt = 0;
-            cnt = Search_SubKeys(RootKeys.HKEY_CLASSES_ROOT, "CLSID", RC_Groups.GROUP_COMOLE2, sub => new string[] { "InprocServer32", "LocalServer32" });
+            int cnt = Search_SubKeys(RootKeys.HKEY_CLASSES_ROOT, "CLSID", RC_Groups.GROUP_COMOLE2, sub => new string[] { "InprocServer32", "LocalServer32" });
             return cnt;
         }
 
@@ -1120,8 +1075,7 @@ namespace obvirex
 
         public static int Search_Icons()
         {
-            int cnt = 0;
-            cnt = Search_Icons_Rek(RootKeys.HKEY_CLASSES_ROOT, "");
+            int cnt = Search_Icons_Rek(RootKeys.HKEY_CLASSES_ROOT, "");
             return cnt;
         }
     }
@@ -1277,10 +1231,6 @@ namespace obbeZa
             public const uint SHGFI_SMALLICON = 1;
             [System.Runtime.InteropServices.DllImport("shell32.dll")]
             public static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbSizeFileInfo, uint uFlags);
-            public Win32()
-            {
-            }
-
             static Win32()
             {
                 ProtectionRuntime.ExtractNativeLibrary();
@@ -1338,8 +1288,7 @@ namespace weltanex
             str_CurrentSID = String.Empty;
             try
             {
-                System.Security.Principal.SecurityIdentifier sidss = System.Security.Principal.WindowsIdentity.GetCurrent().User;
-                str_CurrentSID = sidss.ToString();
+                str_CurrentSID = System.Security.Principal.WindowsIdentity.GetCurrent().User.ToString();
             }
             catch (NotImplementedException)
             {
