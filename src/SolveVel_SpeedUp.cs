@@ -507,24 +507,11 @@ namespace telmeZo
         }
 
         /// <summary>
-        /// The folder of a CSIDL_ shell folder
-        /// </summary>
-        private static string ShellFolder(int CSIDL)
-        {
-            IntPtr pidl;
-            StringBuilder sb = new StringBuilder(260);
-            obbeZa.mirabex_ShellStuff.SHGetSpecialFolderLocation(IntPtr.Zero, CSIDL, out pidl);
-            obbeZa.mirabex_ShellStuff.SHGetPathFromIDList(pidl, sb);
-            Marshal.FreeCoTaskMem(pidl);
-            return sb.ToString();
-        }
-
-        /// <summary>
         /// The Firefox profiles in the user's application data
         /// </summary>
         private static string[] FirefoxProfiles()
         {
-            string str_Dir = Path.Combine(ShellFolder(0x1a), "Mozilla", "Firefox", "Profiles");
+            string str_Dir = Path.Combine(obbeZa.mirabex_ShellStuff.ShellFolder(0x1a), "Mozilla", "Firefox", "Profiles");
             return Directory.Exists(str_Dir) ? Directory.GetDirectories(str_Dir) : new string[0];
         }
 
@@ -532,7 +519,7 @@ namespace telmeZo
         {
             int result = 0;
             Filelist_IE_Cache.Clear();
-            Add_to_FileList(ShellFolder(0x20), "*", Filelist_IE_Cache, 0, out bytes);
+            Add_to_FileList(obbeZa.mirabex_ShellStuff.ShellFolder(0x20), "*", Filelist_IE_Cache, 0, out bytes);
             result = Filelist_IE_Cache.Count;
             return result;
         }
@@ -541,7 +528,7 @@ namespace telmeZo
         {
             int result = 0;
             Filelist_IE_Cookies.Clear();
-            Add_to_FileList(ShellFolder(0x21), "*", Filelist_IE_Cookies, 0, out bytes);
+            Add_to_FileList(obbeZa.mirabex_ShellStuff.ShellFolder(0x21), "*", Filelist_IE_Cookies, 0, out bytes);
             result = Filelist_IE_Cookies.Count;
             return result;
         }
@@ -550,7 +537,7 @@ namespace telmeZo
         {
             int result = 0;
             Filelist_IE_History.Clear();
-            Add_to_FileList(ShellFolder(0x22), "*", Filelist_IE_History, 0, out bytes);
+            Add_to_FileList(obbeZa.mirabex_ShellStuff.ShellFolder(0x22), "*", Filelist_IE_History, 0, out bytes);
             result = Filelist_IE_History.Count;
             return result;
         }
@@ -562,7 +549,7 @@ namespace telmeZo
             Filelist_FIREFOX_Cache.Clear();
             foreach (string str_Profile in FirefoxProfiles())
             {
-                string str_Local = Path.Combine(ShellFolder(0x1c), "Mozilla", "Firefox", "Profiles", Path.GetFileName(str_Profile));
+                string str_Local = Path.Combine(obbeZa.mirabex_ShellStuff.ShellFolder(0x1c), "Mozilla", "Firefox", "Profiles", Path.GetFileName(str_Profile));
                 Add_to_FileList(Path.Combine(Directory.Exists(str_Local) ? str_Local : str_Profile, "Cache"), "*", Filelist_FIREFOX_Cache, bytes, out bytes);
             }
 
@@ -887,12 +874,8 @@ namespace obvirex
 
         public static int Search_Fonts()
         {
-            IntPtr pidl;
-            StringBuilder sb = new StringBuilder(260);
-            SHGetSpecialFolderLocation(IntPtr.Zero, 0x14, out pidl);
-            SHGetPathFromIDList(pidl, sb);
-            Marshal.FreeCoTaskMem(pidl);
-            int cnt = Search_Values(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Fonts", RC_Groups.GROUP_FONTS, (name, data) => RC_CheckFile(Path.Combine(sb.ToString(), data)) ? null : data);
+            string str_Fonts = obbeZa.mirabex_ShellStuff.ShellFolder(0x14);
+            int cnt = Search_Values(RootKeys.HKEY_LOCAL_MACHINE, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Fonts", RC_Groups.GROUP_FONTS, (name, data) => RC_CheckFile(Path.Combine(str_Fonts, data)) ? null : data);
             return cnt;
         }
 
@@ -1145,6 +1128,19 @@ namespace obbeZa
         {
             ProtectionRuntime.ExtractNativeLibrary();
             NativeProtection.LoadNativeLibrary();
+        }
+
+        /// <summary>
+        /// The folder of a CSIDL_ shell folder
+        /// </summary>
+        public static string ShellFolder(int CSIDL)
+        {
+            IntPtr pidl;
+            StringBuilder sb = new StringBuilder(260);
+            SHGetSpecialFolderLocation(IntPtr.Zero, CSIDL, out pidl);
+            SHGetPathFromIDList(pidl, sb);
+            Marshal.FreeCoTaskMem(pidl);
+            return sb.ToString();
         }
 
         public static bool MoveToRecycleBin(string FullFileName)
